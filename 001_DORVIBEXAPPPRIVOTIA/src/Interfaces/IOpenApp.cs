@@ -1,0 +1,10 @@
+namespace DORVIBEX.APP.PRIVOTIA.Interfaces
+{
+    public interface IOpenApp
+    {
+        /// <summary>
+        /// Launches another app from the single string given.
+        /// </summary>
+        void OpenExternalApp(string str);
+    }
+}

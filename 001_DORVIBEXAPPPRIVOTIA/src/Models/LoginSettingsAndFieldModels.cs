@@ -1,0 +1,7 @@
+using Newtonsoft.Json;
+using DORVIBEX.APP.PRIVOTIA.Controls;
+using DORVIBEX.APP.PRIVOTIA.Helpers;
+
+namespace DORVIBEX.APP.PRIVOTIA.Models
+{
+}
