@@ -29,7 +29,7 @@ public partial class App : Application
             _CryptoSalt = Crypto.CreateSalt(16);
             _CryptoPass = "CRYPTO_PASSPHRASE_PLACEHOLDER";
 
-            var analytics = Locator.CurrentMutable.GetService<IAnalytics>();
+            var analytics = Locator.Current.GetService<IAnalytics>();
 
             if (analytics != null)
                 analytics.Init();
@@ -190,7 +190,7 @@ public partial class App : Application
 
             registered = true;
 
-            var analytics = Locator.CurrentMutable.GetService<IAnalytics>();
+            var analytics = Locator.Current.GetService<IAnalytics>();
 
             if (analytics != null)
                 analytics.Enabled = true;
@@ -206,7 +206,7 @@ public partial class App : Application
 
             registered = false;
 
-            var analytics = Locator.CurrentMutable.GetService<IAnalytics>();
+            var analytics = Locator.Current.GetService<IAnalytics>();
 
             if (analytics != null)
                 analytics.Enabled = false;

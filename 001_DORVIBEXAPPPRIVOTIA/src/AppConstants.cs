@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-namespace DORVIBEX.APP.PRIVOTIA
+namespace DORVIBEX.APP.PRIVOTIA.Controls
 {
     /// <summary>
     /// A place for constants related to app customization and themeing, etc.

@@ -1,7 +1,5 @@
 using System;
 using Xamarin.Forms;
-using DORVIBEX.API.Services.Resources;
-using DORVIBEX.API.Services.Entities;
 using DORVIBEX.APP.PRIVOTIA.ViewModels;
 
 namespace DORVIBEX.APP.PRIVOTIA

@@ -2,11 +2,8 @@ using System;
 
 using Xamarin.Forms;
 
-using DORVIBEX.APP.PRIVOTIA.Services.Private;
-using DORVIBEX.APP.PRIVOTIA.Models.Private;
 using DORVIBEX.APP.PRIVOTIA.Controls;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;
-using DORVIBEX.Services.Security;
 
 namespace DORVIBEX.APP.PRIVOTIA
 {

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 
 using Newtonsoft.Json;
 
-using DORVIBEX.APP.PRIVOTIA.Services.Private;
 
 namespace DORVIBEX.APP.PRIVOTIA
 {

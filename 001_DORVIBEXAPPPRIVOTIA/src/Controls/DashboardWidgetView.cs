@@ -3,8 +3,6 @@ using System;
 using Xamarin.Forms;
 using DORVIBEX.APP.PRIVOTIA.Models;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
-using DORVIBEX.APP.PRIVOTIA.Pages;
-using DORVIBEX.APP.PRIVOTIA.Model.Services;
 
 namespace DORVIBEX.APP.PRIVOTIA.Controls
 {

@@ -1,6 +1,6 @@
 namespace DORVIBEX.APP.PRIVOTIA.Controls
 {
-    public static class FontelloIcon
+    public static partial class FontelloIcon
     {
         public static string NA = "\ue83d";
         public static string Phone = "\ue80f";

@@ -10,7 +10,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
     /// label that uses this icon font. Many names share one code point; changing a shared value
     /// changes every alias.
     /// </summary>
-    public static class FontelloIcon
+    public static partial class FontelloIcon
     {
         /// <summary>
         /// The only entry in the E000 block; every other entry is in the F000 block.
@@ -33,13 +33,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
         public static string Battery1
 
         { get { return "\U0000f240"; } }
-
-        /// <summary>
-        /// Same glyph as FormDatetime.
-        /// </summary>
-        public static string Calendar
-
-        { get { return "\U0000f073"; } }
 
         public static string AngleCircled
 
@@ -100,10 +93,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         { get { return "\U0000f143"; } }
 
-        public static string Plus
-
-        { get { return "\U0000f171"; } }
-
         public static string Minus
 
         { get { return "\U0000f170"; } }
@@ -130,10 +119,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
         public static string Edit2
 
         { get { return "\U0000f14b"; } }
-
-        public static string Pencil
-
-        { get { return "\U0000f040"; } }
 
         public static string Attach
 
@@ -239,10 +224,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
         public static string Tag
 
         { get { return "\U0000f02b"; } }
-
-        public static string Folder
-
-        { get { return "\U0000f07b"; } }
 
         public static string FolderAlt
 
@@ -381,10 +362,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         { get { return "\U0000f085"; } }
 
-        public static string User
-
-        { get { return "\U0000f007"; } }
-
         public static string User2
 
         { get { return "\U0000f2bd"; } }
@@ -434,10 +411,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
         public static string SearchAlt
 
         { get { return "\U0000f00e"; } }
-
-        public static string MapMarker
-
-        { get { return "\U0000f041"; } }
 
         public static string LocationArrow
 
@@ -536,10 +509,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         { get { return "\U0000f12d"; } }
 
-        public static string Phone
-
-        { get { return "\U0000f095"; } }
-
         public static string PhoneAlt
 
         { get { return "\U0000f098"; } }
@@ -611,10 +580,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         { get { return "\U0000f21e"; } }
 
-        public static string Phone2
-
-        { get { return "\U0000f2a0"; } }
-
         public static string Envelope
 
         { get { return "\U0000f0e0"; } }
@@ -649,14 +614,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
         public static string FolderTinyLine
 
         { get { return "\U0000f114"; } }
-
-        public static string VisitHistory
-
-        { get { return "\U0000f037"; } }
-
-        public static string Stethoscope
-
-        { get { return "\U0000f0f1"; } }
 
         public static string Hospital
 
@@ -795,10 +752,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         { get { return "\U0000f27a"; } }
 
-        public static string Clipboard
-
-        { get { return "\U0000f328"; } }
-
         public static string ShieldAltEmpty
 
         { get { return "\U0000f22d"; } }
@@ -839,27 +792,9 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         { get { return "\U0000f099"; } }
 
-        /// <summary>
-        /// Used as the header icon of the medications cell.
-        /// </summary>
-        public static string Medication
-
-        { get { return "\U0000f1fa"; } }
-
         public static string Chartbar2
 
         { get { return "\U0000f239"; } }
-
-        /// <summary>
-        /// Used for both the Start and Continue headings in the medications cell.
-        /// </summary>
-        public static string ThumbUp
-
-        { get { return "\U0000f089"; } }
-
-        public static string Stop1
-
-        { get { return "\U0000f28d"; } }
 
         public static string Ruler
 

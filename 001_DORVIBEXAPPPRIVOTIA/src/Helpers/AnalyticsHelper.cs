@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using DORVIBEX.APP.PRIVOTIA.Interfaces;
 using Humanizer;
+using Splat;
 
 
 namespace DORVIBEX.APP.PRIVOTIA.Helpers
@@ -33,7 +34,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Helpers
 
 				try
 				{
-					var crashLog = Splat.Locator.CurrentMutable.GetService<IAnalytics>();
+					var crashLog = Splat.Locator.Current.GetService<IAnalytics>();
 					crashLog?.LogViewHidden(pageName);
 				}
 				catch (Exception)
@@ -51,7 +52,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Helpers
 					// A non-null parent means the page was attached and logs a load. A null parent
 					// means it was removed and logs an unload.
 					var atLeastOneParent = null != parent;
-					var crashLog = Splat.Locator.CurrentMutable.GetService<IAnalytics>();
+					var crashLog = Splat.Locator.Current.GetService<IAnalytics>();
 					if (crashLog == null)
 						return;
 

@@ -4,6 +4,7 @@ using DORVIBEX.APP.PRIVOTIA.Models;
 using Plugin.Connectivity;
 using Plugin.Messaging;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -58,7 +59,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
         // stale.
         UrgentCares.Clear();
         OrderedUrgentCares.Clear();
-        var results = await dataStore.GetUrgentCaresAsync();
+        var results = await LoadCaresAsync();
         foreach (var UrgentCare in results) {
                     // Without location access the distance keeps whatever value the site already
                     // had, and sorting then follows those values.
@@ -90,6 +91,13 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
       }
 
       return false;
+    }
+
+    /// <summary>
+    /// The sites this list shows; the convenient care list loads its own.
+    /// </summary>
+    protected virtual async Task<IEnumerable<UrgentCare>> LoadCaresAsync() {
+      return await dataStore.GetUrgentCaresAsync();
     }
 
     #region Commands

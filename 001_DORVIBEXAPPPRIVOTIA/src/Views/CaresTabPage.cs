@@ -1,7 +1,5 @@
 using ImageCircle.Forms.Plugin.Abstractions;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
-using DORVIBEX.APP.PRIVOTIA.Models.Responses;
-using DORVIBEX.APP.PRIVOTIA.Views.Cells;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 

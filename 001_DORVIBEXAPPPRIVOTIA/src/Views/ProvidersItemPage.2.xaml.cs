@@ -2,24 +2,15 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using DORVIBEX.BL.POCO;
-using DORVIBEX.BL.ViewModels;
 using DORVIBEX.APP.PRIVOTIA.ViewModels;
 
-using DORVIBEX.UTILITIES;
 
-using DORVIBEX.BL.POCO.DTO;
 
 
 namespace DORVIBEX.APP.PRIVOTIA.Views
 {
 	public partial class ProvidersItemPage : ContentPage
 	{
-
-        public ProvidersItemPage()
-		{
-			InitializeComponent();
-		}
 
         /// <summary>
         /// Builds the page in code. Every binding path here resolves against the BindingContext,
@@ -160,13 +151,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
             return rowLayout;
         }
 
-        #region Calls
-            public void OnClickCall(object sender, EventArgs e)
-            {
-            // Passes nothing from this page, not even the bound Phone value.
-            AppUtils.CallProvider();
-            }
-        #endregion
 
 
     }

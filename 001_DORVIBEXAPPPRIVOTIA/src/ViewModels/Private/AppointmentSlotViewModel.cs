@@ -11,7 +11,6 @@ using Plugin.Permissions.Abstractions;
 
 using DORVIBEX.APP.PRIVOTIA.Models;
 using DORVIBEX.APP.PRIVOTIA.Interfaces;
-using DORVIBEX.APP.PRIVOTIA.Enums;
 using System.Collections.ObjectModel;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
 

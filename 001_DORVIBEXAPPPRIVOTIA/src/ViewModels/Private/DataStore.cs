@@ -70,7 +70,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 // The list is cleared before the fetch. If the fetch fails or reports not found,
                 // the user sees an empty list rather than stale appointments.
                 UrgentCareAppointments.Clear();
-                IEnumerable<AppointmentDetails> appointments = await dataStore.GetConvenientCareAppointmentDetailsAsync(UserId);
+                IEnumerable<AppointmentDetails> appointments = await dataStore.GetConvenientCareAppointmentDetailsAsync("");
                 foreach (AppointmentDetails appointment in appointments)
                     UrgentCareAppointments.Add(appointment);
             }
@@ -134,7 +134,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
                 // Cleared before the fetch for the same reason as on refresh.
                 UrgentCareAppointments.Clear();
-                IEnumerable<AppointmentDetails> appointments = await dataStore.GetConvenientCareAppointmentDetailsAsync(UserId);
+                IEnumerable<AppointmentDetails> appointments = await dataStore.GetConvenientCareAppointmentDetailsAsync("");
                 foreach (AppointmentDetails appointment in appointments)
                     UrgentCareAppointments.Add(appointment);
             }
@@ -187,7 +187,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
 
                 // A false result leaves the list untouched and shows no message.
-                bool isCanceled = await dataStore.CancelConvenientCareAppointmentAsync((long)appointmentId, UserId);
+                bool isCanceled = await dataStore.CancelConvenientCareAppointmentAsync((long)appointmentId, "");
                 if (isCanceled)
                 {
                     var item = UrgentCareAppointments.FirstOrDefault(a => a.Id == (long)appointmentId);
@@ -305,7 +305,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                IEnumerable<UrgentCareWaitingRoom> storeLocations = await dataStore.GetUrgentCareWaitingRoomsAsync(UserId);
+                IEnumerable<UrgentCareWaitingRoom> storeLocations = await dataStore.GetUrgentCareWaitingRoomsAsync("");
                 // Unlike the appointment refresh, the clear happens after a successful fetch. A
                 // failed fetch keeps the previously shown locations.
                 CheckInLocations.Clear();
@@ -414,7 +414,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 else if (ProviderId <= 0)
                     return false;
 
-                CheckInCriteria = await dataStore.GetConvenientCareSearchAsync(ProviderId, UserId);
+                CheckInCriteria = await dataStore.GetConvenientCareSearchAsync(ProviderId, "");
                 // When scheduling is not allowed, the page is popped, but execution continues and
                 // the method still returns true.
                 if (!CheckInCriteria.CanScheduleConvenientCare)
@@ -489,7 +489,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
                 // Slots are fetched here and handed to the next page, which only orders them and
                 // never refetches.
-                GroupedUrgentCareAppointmentSlots checkinSlots = await dataStore.SearchConvenientCareSlotsAsync(CheckInCriteria, UserId);
+                GroupedUrgentCareAppointmentSlots checkinSlots = await dataStore.SearchConvenientCareSlotsAsync(CheckInCriteria, "");
                 await page.Navigation.PushAsync(new Views.Private.CCCheckInSlotsPage(checkinSlots));
             }
             catch (Exception ex)
@@ -579,7 +579,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
                 // The slot must be an UrgentCareAppointmentSlot. Any other parameter type throws
                 // on the cast and goes to the generic error branch.
-                Appointment appointment = await dataStore.ScheduleUrgentCareAppointmentAsync((UrgentCareAppointmentSlot)slot, UserId);
+                Appointment appointment = await dataStore.ScheduleUrgentCareAppointmentAsync((UrgentCareAppointmentSlot)slot, "");
                 // The Add to Calendar button is offered only when calendar permission is already
                 // held. Otherwise a single OK is shown.
                 if (PermissionsHelper.CalendarPermission)

@@ -119,7 +119,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     await page.DisplayAlert("Payments Records", "You have no payments at this time.", "OK");
                     await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
                 }
-                else if (!await HandleException(ex, reportNoConnection: true, defaultHandling: false, context: new[] { "payments" }))
+                else if (!await HandleException(ex, isCustom: true, paramsArray: new[] { "payments" }))
                 {
                     await page.DisplayAlert("Sorry", "We are experiencing issues at the moment. Please wait a few minutes and try again.", "OK");
                     Xamarin.Insights.Report(ex);

@@ -10,7 +10,6 @@ using DORVIBEX.APP.PRIVOTIA.Helpers;
 using Humanizer;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DORVIBEX.APP.PRIVOTIA.Enums;
 using Plugin.Connectivity;
 using System.Windows.Input;
 

@@ -6,7 +6,6 @@ using DORVIBEX.APP.PRIVOTIA.Models;
 using DORVIBEX.APP.PRIVOTIA.ViewModels;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
 using Humanizer;
-using DORVIBEX.APP.PRIVOTIA.Enums;
 using Plugin.Connectivity;
 using DORVIBEX.APP.PRIVOTIA.Views.Private;
 

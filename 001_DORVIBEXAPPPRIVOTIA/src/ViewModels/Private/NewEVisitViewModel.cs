@@ -11,7 +11,6 @@ using DORVIBEX.APP.PRIVOTIA;
 using Humanizer;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DORVIBEX.APP.PRIVOTIA.Enums;
 using Plugin.Connectivity;
 
 namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private

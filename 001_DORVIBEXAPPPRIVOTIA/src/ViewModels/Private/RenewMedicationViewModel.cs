@@ -13,7 +13,6 @@ using Plugin.Settings;
 using Plugin.Connectivity;
 
 using DORVIBEX.APP.PRIVOTIA.Models;
-using DORVIBEX.APP.PRIVOTIA.Helper;
 using DORVIBEX.APP.PRIVOTIA.Interfaces;
 
 

@@ -108,7 +108,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                if (!await HandleException(e, showAlert: false, showNetworkMessage: false))
+                if (!await HandleException(e))
                 {
                     SetError(
                         "Sorry",
@@ -176,7 +176,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                if (!await HandleException(e, showAlert: false, showNetworkMessage: false))
+                if (!await HandleException(e))
                 {
                     SetError(
                         "Sorry",
@@ -252,7 +252,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             catch (Exception e)
             {
 
-                if (!await HandleException(e, showAlert: false, showNetworkMessage: false))
+                if (!await HandleException(e))
                 {
 
                     SetError(

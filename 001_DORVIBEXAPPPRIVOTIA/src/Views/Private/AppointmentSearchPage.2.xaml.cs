@@ -49,28 +49,6 @@ namespace  DORVIBEX.APP.PRIVOTIA.Views.Private
         Button SearchBtn;
         #endregion
      
-        public AppointmentSearchPage ()
-		{
-			InitializeComponent ();
-		}
-
-            #region Button event handlers
-
-        void OnSearchAppointmentsClicked(object sender, EventArgs e)
-        {
-            // Returns without searching only when a required-field label is showing or the date
-            // check fails, and validationChecking() also returns true. Because of
-            // short-circuiting, validationChecking() runs only when the first group holds.
-            if (((ReasonRequired.IsVisible == true) || (ProviderRequired.IsVisible == true) || (LocationRequired.IsVisible == true) || (CommentRequired.IsVisible == true) || (checkDatesAndRange() == false)) && (validationChecking() == true))
-            {
-                return;
-            }
-            SearchAppointmentsParameters(SearchParamKey.CreateSearchCriteria(
-                PickerReason, PickerProvider, getStartDate(),
-                getEndDate(), DatePickerStartDate, DatePickerEndDate, PickerTimeSlotPref, FirstAvailableStackLayout, OnDemandStackLayout,
-                SelectByProviderStackLayout, SelectByProviderSw, LocationStackLayout, LabelLocation, CommentEntry, Globals.SelectedPCP.UserId));
-        }
-        #endregion
 
      
 

@@ -67,7 +67,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
 		public async void OnAddToCalendar(object sender, EventArgs e)
 		{
-			var mi = (MenuItem)sender;
+			var mi = (Xamarin.Forms.MenuItem)sender;
 			var appointmentDetails = mi.CommandParameter as AppointmentDetails;
 			// Only pending appointments can be added; the text needs Provider and Location to be
 			// set.
@@ -91,7 +91,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
 		public async void OnCancelAppointment(object sender, EventArgs e)
 		{
-			var mi = (MenuItem)sender;
+			var mi = (Xamarin.Forms.MenuItem)sender;
 			var appointmentDetails = mi.CommandParameter as AppointmentDetails;
 			// Cancelling is handed to the same command the row's cancel icon uses, and only for
 			// pending appointments.

@@ -51,7 +51,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
         public async void OnCancelAppointment(object sender, EventArgs e)
         {
-            var appt = ((MenuItem)sender).CommandParameter as AppointmentDetails;
+            var appt = ((Xamarin.Forms.MenuItem)sender).CommandParameter as AppointmentDetails;
             // Status is held as text, so it is compared with the enum member's name; only Pending
             // appointments reach the cancel command.
             if (appt.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending))

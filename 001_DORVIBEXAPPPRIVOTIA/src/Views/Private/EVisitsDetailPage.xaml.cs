@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
 using DORVIBEX.APP.PRIVOTIA.Models;
-using DORVIBEX.APP.PRIVOTIA.Views.Base;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;
 using System.Threading.Tasks;
 

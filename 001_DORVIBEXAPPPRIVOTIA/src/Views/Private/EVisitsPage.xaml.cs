@@ -76,7 +76,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
         public async void OnEvisitResponse(object sender, EventArgs e)
         {
-            var viewcell = ((MenuItem)sender);
+            var viewcell = ((Xamarin.Forms.MenuItem)sender);
             var evisitModel = viewcell.CommandParameter as EvisitListResult;
 
             // Only a visit that is not completed and is marked Followup counts as needing a

@@ -97,13 +97,13 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
         private void InitializeToolbarItems()
         {
-            var profileTap = new ToolbarItem(title: "MY PROFILE", icon: "ic_action_account_circle.png", command: () => {
+            var profileTap = new ToolbarItem("MY PROFILE", "ic_action_account_circle.png", () => {
                 Navigation.PushAsync(new ProfilePage());
             });
             profileTap.Order = ToolbarItemOrder.Secondary;
             profileTap.Priority = 0;
 
-            var logoutTap = new ToolbarItem(title: "LOGOUT", icon: "ic_action_lock.png", command: async () => {
+            var logoutTap = new ToolbarItem("LOGOUT", "ic_action_lock.png", async () => {
                 bool continueLogout = await DisplayAlert("Sign out?", "Click OK to sign out from your current session.", "OK", "CANCEL");
                 if (continueLogout) {
                     // Sign-out pops the app's main navigation stack, not this page's, so the user

@@ -3,18 +3,12 @@ using Xamarin.Forms.Xaml;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;
 using DORVIBEX.APP.PRIVOTIA.Controls;
 using ImageCircle.Forms.Plugin.Abstractions;
-using DORVIBEX.APP.PRIVOTIA.Legacy.Helpers.Interface;
-using DORVIBEX.APP.PRIVOTIA.Service.IDP;
 
 namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 {
     public partial class MedicationPage : ContentPage
     {
         public  ListView MedicationsList {get; set; }
-        public MedicationPage()
-        {            
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code; bindings resolve against the BindingContext, so it must expose
@@ -88,6 +82,11 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             MedicationsList.SetBinding(ListView.RefreshCommandProperty, "RefreshCommand");
             MedicationsList.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing", BindingMode.OneWay);
             rootLayout.Children.Add(MedicationsList);
+
+            // The call row's tap looks the list up by name to reach the page's view model.
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("MedicationsList", MedicationsList);
 
             Content = rootLayout;
         }

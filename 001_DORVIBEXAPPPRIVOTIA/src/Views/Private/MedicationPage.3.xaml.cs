@@ -9,7 +9,6 @@ using DORVIBEX.APP.PRIVOTIA.Models;
 using DORVIBEX.APP.PRIVOTIA.Controls;
 
 using Xamarin.Forms;
-using PCLCrypto;
 
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
@@ -19,11 +18,6 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 {		
 	public partial class MedicationPage : ContentPage
 	{	
-		public MedicationPage()
-		{
-			InitializeComponent ();
-		}
-
         /// <summary>
         /// Clearing the selection below re-raises this event with a null item; the null check stops
         /// that second call from doing anything, so a tap never leaves a row highlighted.
@@ -83,6 +77,16 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             container.Children.Add(row);
 
             return new ViewCell { View = container };
+        }
+
+        private sealed class GroupHeaderTemplateLoader
+        {
+            internal MedicationPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateMedicationCell();
+            }
         }
     }
 }

@@ -4,8 +4,15 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 {
 	public partial class MedicationPage : ContentPage
 	{
-		private sealed partial class fp
+		private sealed partial class MedicationTemplateLoader
 		{
+			internal MedicationPage root;
+
+			private System.Collections.Generic.IEnumerable<Element> parentValues
+			{
+				get { return new Element[] { root }; }
+			}
+
 			private static readonly Color IconColor = Color.FromHex("#999999");
 			private static readonly Color DetailColor = Color.FromHex("#666666");
 			private static readonly Color CallColor = Color.FromHex("#2F70BB");

@@ -1,5 +1,4 @@
 using System;
-using DORVIBEX.APP.PRIVOTIA.Extensions;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
 using DORVIBEX.APP.PRIVOTIA.Services;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;

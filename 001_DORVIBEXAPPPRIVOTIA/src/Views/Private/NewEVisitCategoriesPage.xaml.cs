@@ -93,11 +93,11 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
             // With no login, a leftover token means the session expired: it is cleared and the
             // member told before returning to the root page.
-            if (!Models.App.IsLoggedIn)
+            if (!App.IsLoggedIn)
 			{
-				if (!string.IsNullOrEmpty(Models.App.Token))
+				if (!string.IsNullOrEmpty(App.Token))
 				{
-					Models.App.ClearToken();
+					App.ClearToken();
 
 					await DisplayAlert("Session Expired", "Your session has expired. Please login again.", "OK");
 				}

@@ -1,6 +1,5 @@
 using System;
 using DORVIBEX.APP.PRIVOTIA.Controls;
-using DORVIBEX.APP.PRIVOTIA.CrossCutting.Exceptions;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
 using DORVIBEX.APP.PRIVOTIA.Models;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;

@@ -1,5 +1,4 @@
 using System;
-using DORVIBEX.APP.PRIVOTIA.Constants;
 using DORVIBEX.APP.PRIVOTIA.Services;
 using Newtonsoft.Json;
 using DORVIBEX.APP.PRIVOTIA.Resources;

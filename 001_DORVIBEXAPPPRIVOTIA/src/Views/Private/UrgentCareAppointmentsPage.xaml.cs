@@ -46,7 +46,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
         public async void OnCancelAppointment(object sender, EventArgs e)
         {
-            var appt = ((MenuItem)sender).CommandParameter as AppointmentDetails;
+            var appt = ((Xamarin.Forms.MenuItem)sender).CommandParameter as AppointmentDetails;
 
             // Status holds the enum member's name as text, so only rows whose status reads
             // "Pending" can be cancelled.

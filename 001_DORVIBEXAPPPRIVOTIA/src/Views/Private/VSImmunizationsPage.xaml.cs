@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;
 using DORVIBEX.APP.PRIVOTIA.Helpers;
-using DORVIBEX.APP.PRIVOTIA.CellData.Visit;
 
 namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 {

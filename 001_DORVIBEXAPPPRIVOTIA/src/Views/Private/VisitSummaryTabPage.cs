@@ -1,10 +1,8 @@
 using System;
 using Xamarin.Forms;
 using DORVIBEX.APP.PRIVOTIA.ViewModels.Private;
-using DORVIBEX.APP.PRIVOTIA.BusinessRules;
 using DORVIBEX.APP.PRIVOTIA.Models;
 using DORVIBEX.APP.PRIVOTIA.Services;
-using DORVIBEX.APP.PRIVOTIA.BaseComponent.Helpers;
 
 namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 {

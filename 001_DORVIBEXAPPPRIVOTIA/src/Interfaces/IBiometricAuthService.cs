@@ -1,0 +1,8 @@
+namespace DORVIBEX.APP.PRIVOTIA.Interfaces
+{
+    public interface IBiometricAuthService
+    {
+        bool HasFingerScanner();
+        bool HasFaceScanner();
+    }
+}
