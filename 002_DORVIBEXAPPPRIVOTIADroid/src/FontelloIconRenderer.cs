@@ -1,11 +1,11 @@
 using Android.Content;
 using Android.Graphics;
-using DORVIBEX.APP.PRIVOTIA;
+using DORVIBEX.APP.PRIVOTIA.Controls;
 using DORVIBEX.APP.PRIVOTIA.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(FontelloIcon), typeof(FontelloIconRenderer))]
+[assembly: ExportRenderer(typeof(FontelloIconLabel), typeof(FontelloIconRenderer))]
 namespace DORVIBEX.APP.PRIVOTIA.Droid
 {
     public class FontelloIconRenderer : LabelRenderer

@@ -101,7 +101,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
 
         public void SetError(string title, string txt, bool iserr = true)
         {
-            ErrTitle = string.Empty;
+            ErrTitle = title;
             ErrText = txt;
             IsError = iserr;
         }
