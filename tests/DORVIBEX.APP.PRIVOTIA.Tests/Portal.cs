@@ -11,12 +11,16 @@ using Xunit;
 /// <summary>
 /// The portal stand-in on a free localhost port for one test class, and phones pointed at it.
 /// </summary>
-public sealed class Portal : IDisposable
+public class Portal : IDisposable
 {
     readonly Process server;
     public int Port { get; }
 
-    public Portal()
+    public Portal() : this(new string[0])
+    {
+    }
+
+    protected Portal(params string[] serverOptions)
     {
         var home = Environment.GetEnvironmentVariable("HOME");
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SSL_CERT_DIR")))
@@ -35,6 +39,8 @@ public sealed class Portal : IDisposable
         info.ArgumentList.Add(dll);
         info.ArgumentList.Add("--urls");
         info.ArgumentList.Add($"https://localhost:{Port}");
+        foreach (var option in serverOptions)
+            info.ArgumentList.Add(option);
         server = Process.Start(info);
         server.OutputDataReceived += (s, e) => { };
         server.ErrorDataReceived += (s, e) => { };
@@ -60,7 +66,10 @@ public sealed class Portal : IDisposable
     public PhoneDriver Phone(params string[] options)
     {
         var data = Path.Combine(Path.GetTempPath(), "privotia-test-" + Guid.NewGuid().ToString("N"));
-        return PhoneDriver.Start(new[] { "--data", data, "--setting", $"DefaultWebApi=localhost:{Port}" }.Concat(options).ToArray());
+        // The production entry of the app's Settings page points at the stand-in too, so saving
+        // that page keeps the app on it.
+        return PhoneDriver.Start(new[] { "--data", data, "--setting", $"DefaultWebApi=localhost:{Port}",
+            "--setting", "DefaultWebApiIndex=2", "--setting", $"WebApiKey_Prod=localhost:{Port}" }.Concat(options).ToArray());
     }
 
     /// <summary>Signs in from the home page and returns the dashboard screen.</summary>

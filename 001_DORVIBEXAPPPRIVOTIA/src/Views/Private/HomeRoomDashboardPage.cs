@@ -133,12 +133,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             body.Children.Add(stkSummary);
             //Page Content
             Content = body;
+
+            InitializeToolbarItems();
         }
 
-		/// <summary>
-		/// Nothing in this constructor calls this method, so the toolbar stays empty unless it is
-		/// invoked.
-		/// </summary>
 		void InitializeToolbarItems()
 		{
 			ToolbarItem tiProfile = new ToolbarItem
@@ -164,9 +162,12 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 						"OK",
 						"CANCEL");
 					
-					// Logout only pops to the root page. No token is cleared here.
 					if (logout)
-                        await Application.Current.MainPage.Navigation.PopToRootAsync(true);
+					{
+						App.ClearToken();
+						App.ExplicitlyLoggedOff = true;
+						await Application.Current.MainPage.Navigation.PopToRootAsync(true);
+					}
 				}),
 			};
 

@@ -106,6 +106,8 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             var logoutTap = new ToolbarItem("LOGOUT", "ic_action_lock.png", async () => {
                 bool continueLogout = await DisplayAlert("Sign out?", "Click OK to sign out from your current session.", "OK", "CANCEL");
                 if (continueLogout) {
+                    App.ClearToken();
+                    App.ExplicitlyLoggedOff = true;
                     // Sign-out pops the app's main navigation stack, not this page's, so the user
                     // lands on the start page even when this page sits in a nested stack.
                     await Application.Current.MainPage.Navigation.PopToRootAsync();
