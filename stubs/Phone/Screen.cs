@@ -302,7 +302,8 @@ namespace Phone
             Lists.Add(list);
             var head = "list" + (list.IsRefreshing ? " (refreshing…)" : list.IsPullToRefreshEnabled ? " (pull to refresh)" : "");
             Line(indent, head + ":");
-            if (list.Header is View header)
+            // a header or footer built from its template, as the platform shows it
+            if (((IListViewController)list).HeaderElement is View header)
                 WriteView(header, indent + 1, null);
             var items = list.TemplatedItems;
             var rows = 0;
@@ -325,7 +326,7 @@ namespace Phone
             }
             if (rows == 0)
                 Line(indent + 1, "(empty)");
-            if (list.Footer is View footer)
+            if (((IListViewController)list).FooterElement is View footer)
                 WriteView(footer, indent + 1, null);
         }
 
