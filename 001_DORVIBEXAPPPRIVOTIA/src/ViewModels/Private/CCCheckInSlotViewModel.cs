@@ -107,9 +107,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 // Exact type check; a NotFound on booking means the slot is no longer available.
                 if (ex.GetType().Equals(typeof(NotFoundException)))
                 {
-                    if (!await HandleException(ex, true, false, "urgent care appointment"))
+                    if (!await HandleException(ex, true, false, "convenient care appointment"))
                     {
-                        await page.DisplayAlert("Sorry", $"No {"urgent care appointment"} found at this time.", "OK");
+                        await page.DisplayAlert("Sorry", $"No {"convenient care appointment"} found at this time.", "OK");
                         Insights.Report(ex);
                     }
                     return;

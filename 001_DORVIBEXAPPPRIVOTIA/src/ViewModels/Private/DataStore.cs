@@ -498,7 +498,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     if (!(await HandleException(ex, true, false, "convenient care ")))
                     {
-                        await page.DisplayAlert("Not Found", "No {0} found at this time.", "OK");
+                        await page.DisplayAlert("Not Found", $"No {"convenient care appointment"} found at this time.", "OK");
                         Xamarin.Insights.Report(ex);
                     }
                 }
@@ -604,9 +604,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 // the not-found wording.
                 if (ex.GetType() == typeof(NotFoundException))
                 {
-                    if (!(await HandleException(ex, true, false, "convenient care appointment")))
+                    if (!(await HandleException(ex, true, false, "urgent care appointment")))
                     {
-                        await page.DisplayAlert("Sorry", $"No {"convenient care appointment"} found at this time.", "OK");
+                        await page.DisplayAlert("Sorry", $"No {"urgent care appointment"} found at this time.", "OK");
                         Xamarin.Insights.Report(ex);
                     }
                 }
