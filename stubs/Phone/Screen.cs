@@ -16,7 +16,7 @@ namespace Phone
     public sealed class Item
     {
         public int Number;
-        public string Kind;              // button, label, image, entry, editor, search, picker, switch, date, row, cell, toolbar, tab, fab, web, map, pin, gauge, busy
+        public string Kind;              // button, label, icon, image, entry, editor, search, picker, switch, date, row, cell, toolbar, tab, fab, web, map, pin, gauge, busy
         public object Target;            // the Xamarin.Forms object
         public List<string> Names = new List<string>();
         public ListView List;            // rows: the list, group and index
@@ -177,7 +177,18 @@ namespace Phone
                 {
                     var text = LabelText(label);
                     if (text.Length == 0)
+                    {
+                        // an icon-font glyph alone in a view that takes taps shows as "icon", so it can be tapped
+                        var iconTap = string.IsNullOrEmpty(label.Text) ? null : TapTarget(label);
+                        var shown = new List<string>();
+                        CollectTexts(iconTap, shown);
+                        var inside = false;
+                        for (Element e = label; e != null; e = e.Parent)
+                            inside |= e == iconTap;
+                        if (inside && iconTap != _rowRoot && shown.Count == 0)
+                            Write(indent, Add("icon", label, "icon"), "icon");
                         return;
+                    }
                     _lastLabel = text;
                     // in a row, a label joins the row's text unless a tap gesture inside the row takes its taps
                     var tapTarget = TapTarget(label);
