@@ -135,7 +135,8 @@ public static class Appointments
                     ["locationName"] = (string)room["name"], ["fullLocationName"] = $"{room["name"]}, {room["address"]}",
                     ["reason"] = Str(b, "reason"), ["additionalInformation"] = Str(b, "additionalInformation"), ["visitType"] = (string)care["visitType"]
                 }).ToArray();
-                return times.Length == 0 ? p.Error(404, "noCheckInTimes") : Json(new JsonObject { ["providerID"] = providerId, ["appointmentTimes"] = new JsonArray(times) });
+                // No free time gets a bare 404, as the portal answers when it finds nothing.
+                return times.Length == 0 ? Results.NotFound() : Json(new JsonObject { ["providerID"] = providerId, ["appointmentTimes"] = new JsonArray(times) });
             });
 
             priv.MapPost($"api/portal/schedule{kind}appt", async (HttpContext c) =>
@@ -143,7 +144,7 @@ public static class Appointments
                 var b = await Body(c);
                 var room = Room(care, int.TryParse(Str(b, "providerID"), out var i) ? i : 0);
                 var time = DateTime.TryParse(Str(b, "appointmentDTTM"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var t) ? t : DateTime.MinValue;
-                if (room == null || !CheckInTimes(p, kind, care, room).Contains(time)) return p.Error(404, "slotNotAvailable");
+                if (room == null || !CheckInTimes(p, kind, care, room).Contains(time)) return Results.NotFound();
                 if (Records(p.SessionPatient(c), "appointments").Any(a => (string)a["kind"] == kind && (string)a["status"] == "Pending")) return p.Error(400, "alreadyCheckedInError");
                 var reason = care["reasons"].AsArray().FirstOrDefault(r => (string)r["appointmentID"] == Str(b, "reason"));
                 var comment = string.Join(" - ", new[] { (string)reason?["appointmentReason"], Str(b, "additionalInformation") }.Where(s => !string.IsNullOrWhiteSpace(s)));
@@ -195,7 +196,7 @@ public static class Appointments
         var close = TimeSpan.Parse((string)room["closes"]);
         var t = DateTime.Today.AddMinutes(Math.Ceiling(DateTime.Now.TimeOfDay.TotalMinutes / step) * step);
         var times = new List<DateTime>();
-        if ((bool)room["isClosed"] || !(bool)room["isAvailable"]) return times;
+        if ((bool)room["isClosed"] || !(bool)room["isAvailable"] || !(bool)room["isOnlineCheckinAvailable"]) return times;
         for (; times.Count < (int)care["timesShown"] && t < DateTime.Today.AddDays(3); t = t.AddMinutes(step))
             if ((bool)room["isOpen24Hours"] || (t.TimeOfDay >= open && t.TimeOfDay < close))
                 if (!booked.Contains(t)) times.Add(t);
