@@ -55,7 +55,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
 
 			if (result != null && result.Success)
 			{
-				await Navigation.PushAsync(new Views.Private.RegisteredAccountValidationPage(result.Message));
+				await Navigation.PushModalAsync(new Views.Private.RegisteredAccountValidationPage(result.Message));
 			}
 
 			else
