@@ -64,7 +64,6 @@ public static class Auth
             var b = await Body(c);
             var patient = FindPatient(p, b);
             if (patient == null) return p.Error(404, "patientNotFound");
-            if (AccountOf(p, patient) != null) return p.Error(400, "patientAlreadyRegistered");
             return Json(new JsonObject { ["userId"] = null, ["lastname"] = (string)patient["lastName"], ["dob"] = (string)patient["dateOfBirth"], ["mrn"] = (string)patient["mrn"] });
         });
 
@@ -124,7 +123,7 @@ public static class Auth
             return p.Message(true, "accountActivated");
         });
 
-        priv.MapMethods("api/portal/generate-validation-code", new[] { "GET", "POST" }, (HttpContext c) =>
+        priv.MapPost("api/portal/generate-validation-code", (HttpContext c) =>
         {
             var account = p.Session(c);
             if ((bool)account["verified"]) return p.Message(false, "accountAlreadyActive");
@@ -146,7 +145,7 @@ public static class Auth
             var b = await Body(c);
             var account = p.Account(Str(b, "userId", "userName"));
             if (account == null) return p.Error(404, "accountNotFound");
-            if (!Same((string)account["securityAnswer"], Str(b, "securityQuestionAnswer", "securityAnswer"))) return p.Error(400, "wrongSecurityAnswer");
+            if (!Same((string)account["securityAnswer"], Str(b, "securityQuestionAnswer", "securityAnswer"))) return p.Message(false, "wrongSecurityAnswer");
             var password = "Tmp" + NewCode() + "!";
             account["password"] = password;
             p.Revoke((string)account["userName"]);
@@ -161,13 +160,12 @@ public static class Auth
         {
             var b = await Body(c);
             var account = p.Session(c);
-            // What the patient may change: e-mail and security question and answer.
-            foreach (var (key, names) in new[] { ("email", new[] { "email" }), ("securityQuestion", new[] { "securityQuestion" }), ("securityAnswer", new[] { "securityAnswer", "securityQuestionAnswer" }) })
-                if (!string.IsNullOrWhiteSpace(Str(b, names))) account[key] = Str(b, names).Trim();
+            // What the patient may change: the e-mail.
+            if (!string.IsNullOrWhiteSpace(Str(b, "email"))) account["email"] = Str(b, "email").Trim();
             return Json(Profile(p, account));
         });
 
-        priv.MapMethods("api/portal/deleteportaluser", new[] { "GET", "POST", "DELETE" }, (HttpContext c) =>
+        priv.MapPost("api/portal/deleteportaluser", (HttpContext c) =>
         {
             var account = p.Session(c);
             p.List("accounts").Remove(account);
