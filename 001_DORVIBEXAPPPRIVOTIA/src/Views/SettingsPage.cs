@@ -30,8 +30,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
 
 			AutomationId = pageName;
 			Title = "Settings";
-			// The environment addresses are captured here when the page opens. Saving resolves the
-			// chosen environment from these values, not from text edited in the cells.
+			// The environment names; Save reads the chosen environment's address from its cell.
 			APIDict = new Dictionary<string, string> {
 				{"Test_Env", Settings.WebApi_Dev },
 				{"Stage_Env", Settings.WebApi_Test },
@@ -114,6 +113,9 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
 				App.ResetApp();
 				Settings.DefaultWebApiIndex = apiPicker.SelectedIndex;
 				var apiKey = apiPicker.Items[apiPicker.SelectedIndex];
+				APIDict["Test_Env"] = apiDev.Text;
+				APIDict["Stage_Env"] = apiTest.Text;
+				APIDict["Prod_Env"] = apiProd.Text;
 				// An empty address for the chosen environment falls back to portal.example.
 				Settings.DefaultWebApi = string.IsNullOrEmpty(APIDict[apiKey]) ? "portal.example" : APIDict[apiKey];
 				HttpService.BaseUrl = string.Format("https://{0}/", Settings.DefaultWebApi);
