@@ -129,11 +129,16 @@ namespace Phone
 
         // ---- commands ----
 
+        static View _lastTapped;
+        static int _tapsInRow;
+
         static string Tap(Screen screen, string target)
         {
             var item = Find(screen, target, i => true);
             if (item == null)
                 return $"nothing to tap called \"{target}\"";
+            var lastTapped = _lastTapped;
+            _lastTapped = null;
 
             switch (item.Target)
             {
@@ -152,6 +157,16 @@ namespace Phone
                     return Toggle(toggle);
             }
 
+            if (item.Kind == "link")
+            {
+                // the web view asks its Navigating handlers first, as the platform's web client does
+                var web = (WebView)item.Target;
+                var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, item.Url);
+                ((IWebViewController)web).SendNavigating(args);
+                if (!args.Cancel)
+                    web.Source = new UrlWebViewSource { Url = item.Url };
+                return null;
+            }
             if (item.Kind == "row")
                 return TapRow(item);
             if (item.Kind == "cell")
@@ -165,6 +180,12 @@ namespace Phone
 
             if (item.Target is View view)
             {
+                // taps in a row on one view count toward its multi-tap gestures
+                _tapsInRow = view == lastTapped ? _tapsInRow + 1 : 1;
+                _lastTapped = view;
+                foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired > 1 && t.NumberOfTapsRequired == _tapsInRow).ToList())
+                    tap.SendTapped(view);
+
                 var tapped = Screen.TapTarget(view);
                 if (tapped != null && tapped.IsEnabled)
                 {

@@ -23,6 +23,7 @@ namespace Phone
         public int Group, Index;
         public Cell Cell;                // rows and table cells
         public TableView Table;
+        public string Url;               // links (kind "link", target the web view): where the link goes
     }
 
     public sealed class Screen
@@ -270,6 +271,10 @@ namespace Phone
                         WriteView(child, indent, rowTexts);
                     return;
                 case Layout<View> layout:
+                    // an area that takes several taps in a row (it may show nothing)
+                    var taps = layout.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired > 1).ToList();
+                    if (taps.Count > 0)
+                        Write(indent, Add("area", layout, "area"), "area (" + string.Join(" or ", taps.Select(t => t.NumberOfTapsRequired)) + " taps)");
                     foreach (var child in layout.Children)
                         WriteView(child, indent, rowTexts);
                     return;
@@ -295,6 +300,17 @@ namespace Phone
             foreach (var line in text.Split('\n'))
                 if (line.Length > 0)
                     Line(indent + 1, "| " + line);
+
+            // the page's links, each tappable
+            if (web.Source is HtmlWebViewSource page && page.Html != null)
+                foreach (Match m in Regex.Matches(page.Html, @"<a\b[^>]*?\bhref\s*=\s*(?:""([^""]*)""|'([^']*)'|([^\s>]+))[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+                {
+                    var url = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
+                    var label = HtmlText(m.Groups[4].Value);
+                    var link = Add("link", web, label, url);
+                    link.Url = WebUtility.HtmlDecode(url);
+                    Write(indent + 1, link, "link " + label + " -> " + link.Url);
+                }
         }
 
         void WriteList(ListView list, int indent)
