@@ -95,6 +95,7 @@ namespace Phone
         {
             return Volatile.Read(ref _pending) == 0
                 && HttpWatch.InFlight == 0
+                && HttpWatch.SinceLastStop >= quietMs
                 && _clock.ElapsedMilliseconds - Interlocked.Read(ref _lastActivity) >= quietMs;
         }
 
@@ -117,8 +118,13 @@ namespace Phone
     {
         static int _inFlight;
         static IDisposable _subscription;
+        static readonly Stopwatch _clock = Stopwatch.StartNew();
+        static long _lastStop;
 
         public static int InFlight => Volatile.Read(ref _inFlight);
+
+        /// <summary>Time since a request last got its reply headers: its body and the code awaiting it may still be on the way.</summary>
+        public static long SinceLastStop => _clock.ElapsedMilliseconds - Interlocked.Read(ref _lastStop);
 
         public static void Start()
         {
@@ -136,7 +142,10 @@ namespace Phone
             if (e.Key == "System.Net.Http.HttpRequestOut.Start")
                 Interlocked.Increment(ref _inFlight);
             else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+            {
+                Interlocked.Exchange(ref _lastStop, _clock.ElapsedMilliseconds);
                 Interlocked.Decrement(ref _inFlight);
+            }
         }
 
         public void OnCompleted() { }
