@@ -16,7 +16,12 @@ public sealed class Portal : IDisposable
     readonly Process server;
     public int Port { get; }
 
-    public Portal()
+    public Portal() : this(new string[0])
+    {
+    }
+
+    /// <summary>A portal started with extra server options, e.g. "--tokenLifetimeSeconds", "5".</summary>
+    internal Portal(params string[] serverOptions)
     {
         var home = Environment.GetEnvironmentVariable("HOME");
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SSL_CERT_DIR")))
@@ -35,6 +40,8 @@ public sealed class Portal : IDisposable
         info.ArgumentList.Add(dll);
         info.ArgumentList.Add("--urls");
         info.ArgumentList.Add($"https://localhost:{Port}");
+        foreach (var option in serverOptions)
+            info.ArgumentList.Add(option);
         server = Process.Start(info);
         server.OutputDataReceived += (s, e) => { };
         server.ErrorDataReceived += (s, e) => { };
