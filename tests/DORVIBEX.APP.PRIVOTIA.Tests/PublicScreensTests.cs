@@ -53,6 +53,7 @@ public class PublicScreensTests : IClassFixture<Portal>
             Assert.Contains("No News", phone.Send("tap News"));
             Assert.Contains("button Login", phone.Send("answer OK"));
         }
+        File.Delete(file);
     }
 
     [Fact]
