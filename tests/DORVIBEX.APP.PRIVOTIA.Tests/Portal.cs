@@ -20,7 +20,7 @@ public class Portal : IDisposable
     {
     }
 
-    protected Portal(params string[] serverOptions)
+    protected internal Portal(params string[] serverOptions)
     {
         var home = Environment.GetEnvironmentVariable("HOME");
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SSL_CERT_DIR")))

@@ -95,6 +95,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Services
             return new ObservableCollection<Models.MenuItem>
             {
                 Item("News", "NewsPage", FontelloIcon.News),
+                Item("FAQs", "FAQsPage", FontelloIcon.FAQChat),
                 Item("Clinics", "CaresTabPage", FontelloIcon.MapMarker),
                 Item("Urgent Care Wait Times", "CaresTabPage", FontelloIcon.CheckIn),
                 Item("Convenient Care Wait Times", "CaresTabPage", FontelloIcon.ConveninetCareWaitTimes),
