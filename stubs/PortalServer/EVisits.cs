@@ -13,11 +13,13 @@ public static class EVisits
         priv.MapGet("api/portal/evisits", (HttpContext c) =>
         {
             var patient = p.SessionPatient(c);
+            var list = Records(patient, "evisits");
             return Json(new JsonObject
             {
                 ["mrn"] = (string)patient["mrn"], ["createNewEvisit"] = (bool?)patient["canCreateEvisit"] ?? true,
-                ["createNewEvisitNotAllowed"] = (string)ev["notAllowed"], ["disclaimer"] = (string)ev["disclaimer"], ["noevisitsmessage"] = (string)ev["noEvisits"],
-                ["evisitList"] = new JsonArray(Records(patient, "evisits").OrderByDescending(e => Date(e["sentDate"])).Select(e => e.DeepClone()).ToArray())
+                // The "no e-visits" message only when there are none.
+                ["createNewEvisitNotAllowed"] = (string)ev["notAllowed"], ["disclaimer"] = (string)ev["disclaimer"], ["noevisitsmessage"] = list.Count == 0 ? (string)ev["noEvisits"] : "",
+                ["evisitList"] = new JsonArray(list.OrderByDescending(e => Date(e["sentDate"])).Select(e => e.DeepClone()).ToArray())
             });
         });
 
@@ -69,7 +71,7 @@ public static class EVisits
             {
                 ["provider"] = (string)answers[0]["providerName"], ["evisitId"] = p.NextId("evisit"), ["sentDate"] = now, ["status"] = (string)ev["statusSubmitted"],
                 ["followup"] = false, ["completed"] = false, ["category"] = (string)cat?["question"],
-                ["evisitText"] = new JsonArray(new JsonObject { ["date"] = now, ["comment"] = string.Concat(lines), ["providercomment"] = false }),
+                ["evisitText"] = new JsonArray(new JsonObject { ["date"] = now, ["comment"] = string.Join(" <br /><br />", lines), ["providercomment"] = false }),
                 ["answers"] = answers.DeepClone()
             });
             return Json(new JsonObject { ["success"] = true, ["message"] = (string)ev["submitted"] });
