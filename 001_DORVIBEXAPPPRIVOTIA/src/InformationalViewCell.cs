@@ -9,9 +9,11 @@ namespace DORVIBEX.APP.PRIVOTIA
     {
         public InformationalViewCell()
         {
+            var heading = new Label { FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)), FontAttributes = FontAttributes.Bold, TextColor = Color.FromHex("#333333") };
+            heading.SetBinding(Label.TextProperty, "GeneralLabel");
             var label = new Label { FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)), TextColor = Color.FromHex("#333333") };
             label.SetBinding(Label.TextProperty, "QuestionLabel");
-            View = new StackLayout { Padding = new Thickness(10, 20, 10, 5), Children = { label } };
+            View = new StackLayout { Padding = new Thickness(10, 20, 10, 5), Children = { heading, label } };
         }
     }
 }

@@ -176,6 +176,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
             IsBusy = true;
             EvisitNextCommand.ChangeCanExecute();
+            // Cleared first, so an offline return or an error leaves no questions to show.
+            PostNewEVisitResults = null;
 
             try
             {
@@ -191,8 +193,6 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     ProviderId = ProviderId
                 });
 
-                // Results are kept only on success; after an offline return or an error the
-                // previous value stays in place.
                 PostNewEVisitResults = postNewEVisitResult;
             }
             catch (Exception ex)

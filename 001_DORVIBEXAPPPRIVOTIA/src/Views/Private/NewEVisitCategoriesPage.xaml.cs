@@ -63,6 +63,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
                 await ViewModel.ExecuteEvisitNextCommand(null);
                 EvisitCatList.SelectedItem = null;
 
+                // No questions came back (offline or the request failed): stay on the categories.
+                if (ViewModel.PostNewEVisitResults == null)
+                    return;
+
 				Navigation.PushAsync(
 					new NewEVisitPage(ViewModel.PostNewEVisitResults)
 					{

@@ -146,7 +146,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
         /// <summary>
         /// Counts required questions that fail validation; the form is sent only when that count is
-        /// zero. Questions that are not required are neither checked nor copied into the results.
+        /// zero. Questions that are not required are not checked.
         /// </summary>
         protected async void OnSubmit(object sender, EventArgs e)
         {
@@ -155,6 +155,9 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             foreach (var question in viewModel.NewEVisitQuestions)
             {
                 var bSelected = false;
+
+                // Text typed in any question (fill-in or "with free text") goes into the result sent.
+                question.NewEVisitQestion.questionAnswer = question.QuestionAnswer;
 
                 if (question.NewEVisitQestion.isRequired)
                 {
