@@ -103,8 +103,8 @@ namespace DORVIBEX.APP.PRIVOTIA
 						// Index 4 is the diastolic needle and index 9 the systolic needle, by
 						// their order in pointerList in GetBloodPressureGauge. Reordering that
 						// list breaks these lookups.
-						SystolicGauge.Scales[0].Pointers[4].Value = systo; 
-						SystolicGauge.Scales[0].Pointers[9].Value = diast; 
+						SystolicGauge.Scales[0].Pointers[4].Value = diast; 
+						SystolicGauge.Scales[0].Pointers[9].Value = systo; 
 					}					
 					SystolicLbl.Text = systo.ToString() + "/" + diast.ToString();
 					BPDescriptionLbl.Text = GetDescription (systo, diast);

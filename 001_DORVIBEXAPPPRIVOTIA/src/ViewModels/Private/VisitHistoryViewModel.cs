@@ -77,6 +77,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 						Id = appt.providerId
 					};
 					appTmp.Department = new AppointmentDepartment () { Name = appt.department };
+					appTmp.Comment = appt.reason;
 					// Location is left empty on purpose; the summary screen's LocationAddress
 					// reads through it, so it must not be null.
 					appTmp.Location = new AppointmentLocation ();

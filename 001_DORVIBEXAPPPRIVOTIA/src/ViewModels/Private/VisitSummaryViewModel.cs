@@ -459,7 +459,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             {
                 if (e.GetType() != typeof(NotFoundException))
                 {
-                    var errMsgViewModel = new VSErrorViewModel() { SectionIcon = FontelloIcon.VisitNextSteps, SectionTitle = "CONDITIONS" };
+                    var errMsgViewModel = new VSErrorViewModel() { SectionIcon = FontelloIcon.VisitNextSteps, SectionTitle = "ORDERS GIVEN" };
                     VisitSummaryList.Add(errMsgViewModel);
                     Xamarin.Insights.Report(e, Xamarin.Insights.Severity.Warning);
                 }

@@ -36,6 +36,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 					return;
 				var appointmentDetails = AppointmentsList.SelectedItem as AppointmentDetails;
 				parent.SetCurrentVisit(appointmentDetails);
+				AppointmentsList.SelectedItem = null;
 			}
 			catch (Exception ex) {
 				await DisplayAlert("Error!", "An error occurred during the request. Please try again!", "OK");

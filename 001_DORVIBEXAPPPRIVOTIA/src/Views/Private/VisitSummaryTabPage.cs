@@ -30,6 +30,8 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             // An empty back button title keeps pages pushed from here from showing this page's
             // title beside the back arrow.
             NavigationPage.SetBackButtonTitle(this, "");
+
+            InitializeToolbarItems();
         }
 
         private void InitializeToolbarItems()
@@ -41,6 +43,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             // The order set in the constructor is replaced with Primary here.
             this.NextToolbarItem.Order = ToolbarItemOrder.Primary;
             this.NextToolbarItem.Priority = 0;
+            ToolbarItems.Add(this.NextToolbarItem);
         }
 
 
