@@ -103,8 +103,8 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
                 // runs.
                 ResponseControls.IsVisible = false;
 
-                viewModel.EvisitResponseCommand
-                         .Execute(new EvisitResponse { Id = viewModel.CurrEvisit.EvisitId, FollowUpResponse = FollowUpEntry.Text });
+                // Awaited, so the list below reloads only after the reply is posted.
+                await viewModel.ExecuteEvisitResponseCommand(new EvisitResponse { Id = viewModel.CurrEvisit.EvisitId, FollowUpResponse = FollowUpEntry.Text });
 
                 viewModel.IsFollowUp = false;
                 viewModel.EvisitResponseTxt = "";
