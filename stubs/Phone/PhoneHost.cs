@@ -139,6 +139,13 @@ namespace Phone
         static void ShowWhenIdle(string message)
         {
             var settled = _ui.WaitIdle();
+            // A page still busy may be between two steps that the idle check can't see (work before
+            // its next request): unless it waits on a dialog, it gets a few more seconds to finish.
+            for (var i = 0; settled && i < 12 && DeviceState.Dialogs.Count == 0 && _ui.Invoke(() => Screen.Chain().Any(p => p.IsBusy)).Result; i++)
+            {
+                System.Threading.Thread.Sleep(250);
+                settled = _ui.WaitIdle();
+            }
             ShowDueNotifications();
             var render = _ui.Invoke(() => Screen.Render().Text);
             string text;

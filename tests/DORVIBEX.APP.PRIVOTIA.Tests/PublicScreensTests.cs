@@ -205,7 +205,7 @@ public class PublicScreensTests : IClassFixture<Portal>
         using (var phone = Phone())
         {
             var settings = phone.Send("tap Settings");
-            Assert.Contains("Prod Environment: entry \"portal.example\"", settings);
+            Assert.Contains($"Prod Environment: entry \"localhost:{portal.Port}\"", settings);
             Assert.Contains("picker API: Prod_Env", settings);
 
             phone.Send($"type Test Environment localhost:{portal.Port}");
