@@ -178,4 +178,19 @@ public class MedicalRecordsTests : IClassFixture<Portal>
             Assert.Contains("| - Atorvastatin 20 mg at bedtime", summary);
         }
     }
+
+    [Fact]
+    public void AnExpiredSessionSaysSoAndReturnsHome()
+    {
+        using (var shortSessions = new ShortSessionPortal())
+        using (var phone = shortSessions.Phone("--location", "47.61,-122.33"))
+        {
+            Portal.SignIn(phone, "mokafor", "Puget!Sound1");
+            phone.Send("tap Medical Records");
+            // past the token's expiry as the phone counts it from the sign-in's reply
+            Thread.Sleep(4500);
+            Assert.Contains("Your session has expired. Please login again.", phone.Send("tap Results"));
+            Assert.Contains("button Login", phone.Send("answer OK"));
+        }
+    }
 }
