@@ -14,12 +14,6 @@ public class EVisitsAndPaymentsTests : IClassFixture<Portal>
     {
         var phone = portal.Phone("--location", "47.61,-122.33");
         var s = Portal.SignIn(phone, "mokafor", "Puget!Sound1");
-        // On a loaded machine the phone may print the home page while the first sign-in is still under way.
-        for (int i = 0; i < 40 && s.Contains("(busy)"); i++)
-        {
-            System.Threading.Thread.Sleep(250);
-            s = phone.Send("screen");
-        }
         Assert.True(s.Contains("=== My Health ==="), s);
         return phone;
     }
