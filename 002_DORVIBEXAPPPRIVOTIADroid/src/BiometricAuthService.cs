@@ -1,19 +1,21 @@
+using Android.Content;
+using Android.Hardware.Fingerprints;
 using DORVIBEX.APP.PRIVOTIA.Droid;
 using DORVIBEX.APP.PRIVOTIA.Interfaces;
-using Phone;
 using Xamarin.Forms;
 
 [assembly: Dependency(typeof(BiometricAuthService))]
 namespace DORVIBEX.APP.PRIVOTIA.Droid
 {
     /// <summary>
-    /// The phone's biometric sensors: a fingerprint sensor with a finger enrolled; Android has no face scanner for the app.
+    /// The phone's biometric sensors: Android's fingerprint manager, with a finger enrolled; Android has no face scanner for the app.
     /// </summary>
     public class BiometricAuthService : IBiometricAuthService
     {
         public bool HasFingerScanner()
         {
-            return DeviceState.FingerprintEnrolled;
+            var manager = (FingerprintManager)Forms.Context.GetSystemService(Context.FingerprintService);
+            return manager != null && manager.IsHardwareDetected && manager.HasEnrolledFingerprints;
         }
 
         public bool HasFaceScanner()

@@ -1,28 +1,27 @@
+using Android.App;
 using Android.Widget;
-using Phone;
 using Xamarin.Forms;
 
 namespace DORVIBEX.APP.PRIVOTIA.Droid
 {
     /// <summary>
-    /// The progress HUD on the phone's screen; toasts are Android toasts.
+    /// The progress HUD is an Android progress dialog; toasts are Android toasts.
     /// </summary>
     public class Hud : IHud
     {
-        static bool _visible;
+        static ProgressDialog _dialog;
 
         public void Show(string message = null, int progress = -1, MaskType maskType = MaskType.Clear)
         {
-            _visible = true;
-            DeviceState.Report("HUD: " + message + (progress > 0 ? " (" + progress + "%)" : ""));
+            if (_dialog == null)
+                _dialog = new ProgressDialog(Forms.Context);
+            _dialog.SetMessage(message + (progress > 0 ? " (" + progress + "%)" : ""));
+            _dialog.Show();
         }
 
         public void Dismiss()
         {
-            if (!_visible)
-                return;
-            _visible = false;
-            DeviceState.Report("HUD dismissed");
+            _dialog?.Dismiss();
         }
 
         public void ShowToast(string message, bool showToastCentered = true, double timeoutMs = 1000)

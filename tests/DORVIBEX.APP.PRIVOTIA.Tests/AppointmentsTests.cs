@@ -183,7 +183,9 @@ public class AppointmentsTests : IClassFixture<Portal>
 
             phone.Send("tab Urgent Care Appointments");
             Assert.Contains("Cancel Appointment", phone.Send("tap " + IconUnder(phone.Screen, "Seattle Northgate")));
-            Assert.Contains("You have no scheduled urgent care appointments at this time.", phone.Send("answer YES"));
+            // the last check-in cancelled: back to the location tab
+            Assert.Contains("*[1] Select Location*", phone.Send("answer YES"));
+            Assert.Contains("You have no scheduled urgent care appointments at this time.", phone.Send("tab Urgent Care Appointments"));
         }
     }
 
@@ -203,7 +205,8 @@ public class AppointmentsTests : IClassFixture<Portal>
             Assert.Contains(first + " | - PENDING - | Ballard Convenient Care", tab);
 
             Assert.Contains("Are you sure?", phone.Send("tap " + IconUnder(tab, "Ballard")));
-            Assert.Contains("You have no scheduled convenient care appointments at this time.", phone.Send("answer YES"));
+            Assert.Contains("*[1] Select Location*", phone.Send("answer YES"));
+            Assert.Contains("You have no scheduled convenient care appointments at this time.", phone.Send("tab Convenient Care Appointments"));
         }
     }
 

@@ -137,6 +137,10 @@ public class MedicalRecordsTests : IClassFixture<Portal>
             Assert.Contains("HDL Cholesterol", refreshed);
             phone.Send("back");
 
+            // A result without details says so and goes back to the list.
+            Assert.Contains("No result details found at this time.", phone.Send("tap Urine Culture"));
+            Assert.Contains("=== My Results ===", phone.Send("answer OK"));
+
             var opened = phone.Send("tap Chest X-Ray, 2 Views");
             var path = Regex.Match(opened, @"\[device\] opened file://(\S*/result\.pdf) \(application/pdf\)").Groups[1].Value;
             Assert.StartsWith("%PDF", File.ReadAllText(path));

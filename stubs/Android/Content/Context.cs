@@ -1,11 +1,12 @@
 // Stand-in for Android.Content.Context (Mono.Android): the app's access to the phone — starting
 // other activities (the system resolves the intent and the phone shows what opened), the content
-// providers, the app's assets, its package and its shared preferences.
+// providers, the app's assets, its package, its shared preferences and the system services.
 using System;
 using System.IO;
 using System.Linq;
 using Android.Content.PM;
 using Android.Content.Res;
+using Android.Hardware.Fingerprints;
 using Android.Provider;
 using Phone;
 
@@ -25,6 +26,8 @@ namespace Android.Content
 
     public abstract class Context
     {
+        public const string FingerprintService = "fingerprint";
+
         ContentResolver _contentResolver;
         PackageManager _packageManager;
 
@@ -38,6 +41,12 @@ namespace Android.Content
         public PackageManager PackageManager => _packageManager ?? (_packageManager = new PackageManager(AppDirectory));
 
         public string PackageName => PackageManager.AppPackage;
+
+        /// <summary>The system services the app asks for; the phone has only its fingerprint sensor among them.</summary>
+        public Java.Lang.Object GetSystemService(string name)
+        {
+            return name == FingerprintService ? new FingerprintManager() : null;
+        }
 
         public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
         {

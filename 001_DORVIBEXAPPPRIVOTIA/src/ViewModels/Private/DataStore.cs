@@ -195,9 +195,12 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                         UrgentCareAppointments.Remove(item);
 
                     // Cancelling the last item shows the same empty-state message a
-                    // NotFoundException gives on load, so both paths look alike to the user.
+                    // NotFoundException gives on load, and sends the user back to the location tab.
                     if (UrgentCareAppointments.Count() <= 0)
+                    {
                         SetError("APPOINTMENT RECORDS", "You have no scheduled convenient care appointments at this time.");
+                        NavigateToMainTabPage();
+                    }
                 }
             }
             catch (Exception ex)

@@ -94,7 +94,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             {
                 // HandleException is tried first. The generic alert is shown and the error
                 // reported only when it returns false.
-                if (!await HandleException(e, paramsArray: new[] { "result details" }))
+                if (!await HandleException(e, false, true, "result details"))
                 {
                     await page.DisplayAlert(
                         "Sorry",
@@ -155,7 +155,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             }
             catch (Exception e)
             {
-                if (!await HandleException(e, paramsArray: new[] { "result details" }))
+                if (!await HandleException(e, false, true, "result details"))
                 {
                     await page.DisplayAlert(
                         "Sorry",

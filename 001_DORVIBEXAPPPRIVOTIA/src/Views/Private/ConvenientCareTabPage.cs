@@ -34,6 +34,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 			{
 				this.CurrentPage = caresPage;
 			});
+			MessagingCenter.Subscribe<ITabNavigation>(this, "CCNavigateToMainTabPage", (sender) =>
+			{
+				this.CurrentPage = locationsPage;
+			});
 		}
         /// <summary>
         /// Unknown or null titles select the location tab.

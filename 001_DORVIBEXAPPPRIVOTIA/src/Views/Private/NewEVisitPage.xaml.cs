@@ -167,8 +167,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
                     vQuestion.questionAnswer = question.NewEVisitQestion.questionAnswer;
                     
-                    // A FillIn answer is taken from the question view model, overwriting the value
-                    // copied just above.
+                    // A FillIn question counts as answered when its typed text is not empty.
                     if (question.Type == "FillIn")
                     {                                
                         vQuestion.questionAnswer = question.QuestionAnswer;

@@ -27,11 +27,15 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             this.Children.Add(locationsPage);
             this.Children.Add(urgentCaresPage);
             NavigationPage.SetBackButtonTitle(this, "");
-            // Any ITabNavigation sender can switch to the appointments tab by sending this
-            // message. The subscription is never removed here.
+            // Any ITabNavigation sender can switch to the appointments or location tab by sending
+            // these messages. The subscriptions are never removed here.
             MessagingCenter.Subscribe<ITabNavigation>(this, "UCNavigateToAppointmentTabPage", (sender) =>
 			{
 				this.CurrentPage = urgentCaresPage;
+			});
+            MessagingCenter.Subscribe<ITabNavigation>(this, "UCNavigateToMainTabPage", (sender) =>
+			{
+				this.CurrentPage = locationsPage;
 			});
 		}
         /// <summary>
