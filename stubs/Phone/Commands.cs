@@ -180,11 +180,15 @@ namespace Phone
 
             if (item.Target is View view)
             {
-                // taps in a row on one view count toward its multi-tap gestures
+                // taps in a row on one view count toward its multi-tap gestures; the count starts
+                // again once one fires
                 _tapsInRow = view == lastTapped ? _tapsInRow + 1 : 1;
                 _lastTapped = view;
-                foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired > 1 && t.NumberOfTapsRequired == _tapsInRow).ToList())
+                var multiTaps = view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired > 1 && t.NumberOfTapsRequired == _tapsInRow).ToList();
+                foreach (var tap in multiTaps)
                     tap.SendTapped(view);
+                if (multiTaps.Count > 0)
+                    _tapsInRow = 0;
 
                 var tapped = Screen.TapTarget(view);
                 if (tapped != null && tapped.IsEnabled)

@@ -2,6 +2,7 @@
 // verification, forgotten user name or password, profile.
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using static PortalServer.Portal;
 
 namespace PortalServer;
@@ -57,7 +58,7 @@ public static class Auth
 
         priv.MapGet("api/v{v}/renmeno/account", () => p.Message(true, "tokenValid"));
 
-        // ---- registration and recovery (issue 6)
+        // ---- registration and recovery
 
         app.MapPost("api/portal/validatepatient", async (HttpContext c) =>
         {
@@ -97,6 +98,10 @@ public static class Auth
             if (AccountOf(p, patient) != null) return p.Error(400, "patientAlreadyRegistered");
             var user = Str(b, "userName", "username", "userId");
             if (string.IsNullOrWhiteSpace(user) || p.Account(user) != null) return p.Error(400, "userNameTaken");
+            // the register page's rules: user name, password (a digit among 6 to 15 characters), e-mail
+            if (!Regex.IsMatch(user, @"^\S{5,25}$")) return p.Error(400, "userNameInvalid");
+            if (!Regex.IsMatch(Str(b, "password") ?? "", @"^(?=.*\d).{6,15}$")) return p.Error(400, "passwordInvalid");
+            if (!Regex.IsMatch(Str(b, "email") ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$")) return p.Error(400, "emailInvalid");
             var account = new JsonObject
             {
                 ["userName"] = user.Trim(), ["password"] = Str(b, "password"), ["verified"] = false,

@@ -23,7 +23,8 @@ public static class Records
             return doc == null ? p.Error(404, "noRecords") : Results.Bytes(Convert.FromBase64String((string)doc["pdf"]), "application/pdf");
         });
 
-        priv.MapGet("api/portal/phs", (HttpContext c) => Json(p.SessionPatient(c)["healthSummary"].DeepClone()));
+        priv.MapGet("api/portal/phs", (HttpContext c) =>
+            p.SessionPatient(c)["healthSummary"] is JsonNode summary ? Json(summary.DeepClone()) : p.Error(404, "noRecords"));
 
         // The patient's medications marked renewable, each renewable again once no renewal is pending.
         priv.MapGet("api/portal/renewmeds", (HttpContext c) => Json(Renewal(p, p.SessionPatient(c), null)));

@@ -43,11 +43,15 @@ public class AccountTests : IClassFixture<Portal>
             Assert.Contains("valid email is required", flagged);
             Assert.Contains("security question is required", flagged);
 
+            // the portal refuses what the page flags
+            phone.Send("pick SECURITY QUESTION In what city were you born?");
+            phone.Send("type ANSWER Tacoma");
+            Assert.Contains("A password is 6 to 15 characters and has at least one digit.", phone.Send("tap SIGN UP"));
+            phone.Send("answer OK");
+
             phone.Send("type PASSWORD Harbor7x");
             phone.Send("type CONFIRM PASSWORD Harbor7x");
             phone.Send("type EMAIL des@mail.example");
-            phone.Send("pick SECURITY QUESTION In what city were you born?");
-            phone.Send("type ANSWER Tacoma");
             var verify = phone.Send("tap SIGN UP");
             Assert.Contains("Thank you for registering, dachter", verify);
 

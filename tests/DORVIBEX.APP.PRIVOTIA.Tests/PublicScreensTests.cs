@@ -240,6 +240,12 @@ public class PublicScreensTests : IClassFixture<Portal>
             Assert.Matches(@"Platform: Android\n\| Model: \S+.*\n\| Version: \S+\n\| Id: \S+\n", info);
             Assert.Contains($"Environment: https://localhost:{portal.Port}/", info);
             Assert.Contains("App Version: v", info);
+
+            // five more taps open it again
+            phone.Send("answer OK");
+            for (int i = 0; i < 4; i++)
+                Assert.DoesNotContain("App Info", phone.Send("tap area"));
+            Assert.Contains("App Info", phone.Send("tap area"));
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Threading;
 using Xunit;
 
-// Sign in, the dashboard, terms and conditions, sign out, saved credentials (issue 4).
+// Sign in, the dashboard, terms and conditions, sign out, saved credentials.
 public class SessionTests : IClassFixture<Portal>
 {
     readonly Portal portal;
