@@ -12,7 +12,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
         {
             var htmlSource = new HtmlWebViewSource();
 
-            Regex rUri = new Regex(@"(http:\/\/([\w.]+\/?)\S*)", RegexOptions.IgnoreCase | RegexOptions.None);
+            Regex rUri = new Regex(@"(http:\/\/([\w.]+\/?)[^\s<]*)", RegexOptions.IgnoreCase | RegexOptions.None);
             Regex rEmail = new Regex(@"([a-zA-Z_0-9.-]+\@[a-zA-Z_0-9.-]+\.\w+)", RegexOptions.IgnoreCase | RegexOptions.None);
 
 
