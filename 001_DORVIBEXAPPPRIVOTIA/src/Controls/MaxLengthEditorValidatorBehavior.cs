@@ -20,7 +20,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         void bindable_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (e.NewTextValue.Length > 0)
+            if (e.NewTextValue != null && e.NewTextValue.Length > 0)
             {
                 if (e.NewTextValue.Length > MaxLength)
                 {
