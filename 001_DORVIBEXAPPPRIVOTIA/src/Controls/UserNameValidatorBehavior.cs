@@ -45,7 +45,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
         void HandleTextChanged(object sender, TextChangedEventArgs e)
         {
-            IsValid = Regex.IsMatch(e.NewTextValue, unRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
+            IsValid = Regex.IsMatch(e.NewTextValue ?? string.Empty, unRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
 
             if (colorSet == false)
             {
