@@ -172,6 +172,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Helpers
                     Dictionary<string, string> thisReport = new Dictionary<string, string>();
                     thisReport.Add("Exception from URI: ", uri);
                     Xamarin.Insights.Report(e, thisReport, Xamarin.Insights.Severity.Error);
+                    if (response == null)
+                    {
+                        throw;
+                    }
                     ThrowException(response, responseContent);
                 }
                 return responseContent;
