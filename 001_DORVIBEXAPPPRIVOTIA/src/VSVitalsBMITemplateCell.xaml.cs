@@ -69,9 +69,8 @@ namespace DORVIBEX.APP.PRIVOTIA
         {
             var desc = "Underweight";
 
-            // A value between 24.9 and 25, such as 24.95, matches neither branch and keeps
-            // "Underweight".
-            if (bmiD >= 18.5 && bmiD <= 24.9)
+            // Values from 18.5 up to but not including 25 count as "Normal".
+            if (bmiD >= 18.5 && bmiD < 25)
             {
                 desc = "Normal";
             }
@@ -98,8 +97,7 @@ namespace DORVIBEX.APP.PRIVOTIA
                 try
                 {
                     // Find returns null when no "BMI Calculated" entry exists; the following
-                    // dereference then throws and the catch below leaves the cell showing its
-                    // previous text.
+                    // dereference then throws and the catch below clears the cell's text.
                     var bmi = vm.Vitals.vitals.ToList().Find(e => e.name == "BMI Calculated");
 
                     var bmiD = Convert.ToDouble(bmi.value);
@@ -121,6 +119,13 @@ namespace DORVIBEX.APP.PRIVOTIA
 
                 catch (Exception)
                 {
+                    if (this.BmiGauge.IsVisible)
+                    {
+                        this.BmiGauge.Scales[0].Pointers[2].Value = this.BmiGauge.Scales[0].StartValue;
+                    }
+
+                    BMILbl.Text = string.Empty;
+                    BMIDescrLbl.Text = string.Empty;
                 } 
             }
         }
