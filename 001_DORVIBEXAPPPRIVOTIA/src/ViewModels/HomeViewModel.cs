@@ -324,6 +324,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
             }
 
             IsBusy = false;
+            ScanFingerCommand.ChangeCanExecute();
 
         }
 
@@ -355,6 +356,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
             }
 
             IsBusy = false;
+            ScanFaceCommand.ChangeCanExecute();
 
         }
 
