@@ -66,10 +66,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                // The old items are cleared before the await, so the list stays empty if the load
+                // The old items are cleared after the await, so the list keeps its items if the load
                 // throws.
+                var vitals = await dataStore.GetVitalsAsync("");
                 Vitals.Clear();
-                foreach (var vital in await dataStore.GetVitalsAsync(""))
+                foreach (var vital in vitals)
                 {
                     Vitals.Add(vital);
                 }
@@ -119,8 +120,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
+                var vitals = await dataStore.GetVitalsAsync("");
                 Vitals.Clear();
-                foreach (var vital in await dataStore.GetVitalsAsync(""))
+                foreach (var vital in vitals)
                 {
                     Vitals.Add((vital));
                 }
