@@ -291,7 +291,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             int.TryParse(appointment.Duration, out durationDate);
             var endTime = appointment.DTTM.ToUniversalTime().AddMinutes(durationDate);
             var title = appointment.ScheduledBy;
-            var location = appointment.Location.FullAddress;
+            var location = appointment.Location?.FullAddress;
             var notes = $"Provider: \n{appointment.Provider.Name}\n\nDepartment: \n{appointment.Department.Name}\n\nReason: \n{appointment.Comment}";
             // Alarm lead time passed to CalendarHelper.AddReminder.
             var alarm = 60;

@@ -69,15 +69,15 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 		{
 			var mi = (Xamarin.Forms.MenuItem)sender;
 			var appointmentDetails = mi.CommandParameter as AppointmentDetails;
-			// Only pending appointments can be added; the text needs Provider and Location to be
-			// set.
+			// Only pending appointments can be added; the text needs Provider to be set, while
+			// Location may be missing.
 			if (appointmentDetails != null && appointmentDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString())
 			{
 				var sb = new StringBuilder();
 				sb.AppendFormat("\nWHEN:\n{0:MMM d, yyyy h:mm tt}\n\n",appointmentDetails.DTTM);
 				sb.AppendFormat("PROVIDER:\n{0}\n\n",appointmentDetails.Provider.Name);
-				sb.AppendFormat("LOCATION:\n{0}\n\n",appointmentDetails.Location.Name);
-				sb.AppendFormat("ADDRESS:\n{0}", appointmentDetails.Location.FullAddress);
+				sb.AppendFormat("LOCATION:\n{0}\n\n",appointmentDetails.Location?.Name);
+				sb.AppendFormat("ADDRESS:\n{0}", appointmentDetails.Location?.FullAddress);
 				var answer = await DisplayAlert("Add to Calendar",
 				                                sb.ToString(),
 												"OK", "CANCEL");
