@@ -241,9 +241,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
                     App.ClearToken();
                     await DisplayAlert("Session Expired", "Your session has expired. Please login again.", "OK");
                 }
-                // Execution continues past this pop, so the terms check below still runs after a
+                // Execution stops after this pop, so the terms check below does not run after a
                 // logout redirect.
                 await Application.Current.MainPage.Navigation.PopToRootAsync(true);
+                return;
 
             }
 
