@@ -63,7 +63,13 @@ public class EVisitsAndPaymentsTests : IClassFixture<Portal>
 
             var form = phone.Send("answer Grant Ellery, PA-C");
             Assert.Contains("row: About this e-visit | Answer the questions below", form);
+            // A picker closed without a choice does not take the next picker's answer.
+            phone.Send("tap fever");
+            phone.Send("back");
+            phone.Send("tap taken any medicine");
+            phone.Send("tap Yes");
             form = phone.Send("tap SUBMIT");
+            Assert.Contains("Do you have a fever of 100.4 F or higher? | *required", form);
             Assert.Contains("When did your symptoms start? | *required", form);
             Assert.Contains("Which of these symptoms do you have? | *required", form);
             Assert.DoesNotContain("If yes, which? | *required", form);

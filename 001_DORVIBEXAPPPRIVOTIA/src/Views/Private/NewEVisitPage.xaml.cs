@@ -110,6 +110,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
                     // The int payload is ignored; the chosen option is read from the picker page's
                     // SelectedOption instead.
+                    MessagingCenter.Unsubscribe<EVSelectItemPage, int>(this, "EVSelectedItemId");
                     MessagingCenter.Subscribe<EVSelectItemPage, int>(this, "EVSelectedItemId", async (EVSelectItemPage optSender, int args) =>
                     {
                         if (viewModel.CurrQuestion.QuestionOptionsPage != null)
