@@ -117,6 +117,8 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
             c.Set(CalendarField.DayOfMonth, date.Day);
             c.Set(CalendarField.HourOfDay, date.Hour);
             c.Set(CalendarField.Minute, date.Minute);
+            c.Set(CalendarField.Second, date.Second);
+            c.Set(CalendarField.Millisecond, date.Millisecond);
             c.Set(CalendarField.Month, date.Month - 1);
             c.Set(CalendarField.Year, date.Year);
             return c.TimeInMillis;

@@ -11,7 +11,9 @@ namespace Java.Util
         Month = 2,
         DayOfMonth = 5,
         HourOfDay = 11,
-        Minute = 12
+        Minute = 12,
+        Second = 13,
+        Millisecond = 14
     }
 
     public class TimeZone
@@ -59,6 +61,8 @@ namespace Java.Util
                 case CalendarField.DayOfMonth: _day = value; break;
                 case CalendarField.HourOfDay: _hour = value; break;
                 case CalendarField.Minute: _minute = value; break;
+                case CalendarField.Second: _second = value; break;
+                case CalendarField.Millisecond: _millisecond = value; break;
             }
         }
 
