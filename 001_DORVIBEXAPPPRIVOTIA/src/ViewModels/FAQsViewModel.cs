@@ -59,9 +59,10 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
                     return;
                 }
 
+                var faqs = await dataStore.GetFAQsAsync();
                 FAQs.Clear();
 
-                foreach (var item in await dataStore.GetFAQsAsync())
+                foreach (var item in faqs)
                 {
                     FAQs.Add(item);
                 }
@@ -111,9 +112,10 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
                 }
 
 
+                var faqs = await dataStore.GetFAQsAsync();
                 FAQs.Clear();
 
-                foreach (var item in await dataStore.GetFAQsAsync())
+                foreach (var item in faqs)
                 {
                     FAQs.Add(item);
                 }

@@ -61,10 +61,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
                     return;
                 }
 
-                // The list is cleared before the fetch, so a failed fetch leaves it empty rather
-                // than showing stale items.
-                News.Clear();
                 var news = await dataStore.GetNewsAsync();
+                News.Clear();
                 foreach (var item in news)
                     News.Add(item);
             }
@@ -122,8 +120,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
                     return;
                 }
 
-                News.Clear();
                 var news = await dataStore.GetNewsAsync();
+                News.Clear();
                 foreach (var item in news)
                     News.Add(item);
 

@@ -64,10 +64,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
 
                 //clear allergens, get new data, add to allergens
+                var allergens = await dataStore.GetAllergensAsync("");
                 Allergens.Clear();
-                // The list was cleared before this await, so if the fetch throws, Allergens stays
-                // empty rather than showing stale items.
-                foreach (var n in await dataStore.GetAllergensAsync(""))
+                foreach (var n in allergens)
                     Allergens.Add(n);
             }
             catch (Exception e)
@@ -119,8 +118,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
 
                 //clear allergens, get new data, add to allergens
+                var allergens = await dataStore.GetAllergensAsync("");
                 Allergens.Clear();
-                foreach (var n in await dataStore.GetAllergensAsync(""))
+                foreach (var n in allergens)
                     Allergens.Add(n);
             }
             catch (Exception e)

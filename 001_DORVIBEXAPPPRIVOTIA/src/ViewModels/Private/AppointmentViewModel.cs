@@ -87,8 +87,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
                 // Clearing happens only after the connectivity check, so the user keeps the old
                 // list while offline.
+                var appointments = await dataStore.GetAppointmentDetailsAsync(ApptStatus);
                 Appointments.Clear();
-                foreach (var appt in await dataStore.GetAppointmentDetailsAsync(ApptStatus))
+                foreach (var appt in appointments)
                     Appointments.Add(appt);
             }
             catch (Exception ex)
@@ -146,8 +147,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
+                var appointments = await dataStore.GetAppointmentDetailsAsync(ApptStatus);
                 Appointments.Clear();
-                foreach (var appt in await dataStore.GetAppointmentDetailsAsync(ApptStatus))
+                foreach (var appt in appointments)
                     Appointments.Add(appt);
             }
             catch (Exception ex)

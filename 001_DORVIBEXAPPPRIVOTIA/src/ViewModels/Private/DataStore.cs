@@ -67,10 +67,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                // The list is cleared before the fetch. If the fetch fails or reports not found,
-                // the user sees an empty list rather than stale appointments.
-                UrgentCareAppointments.Clear();
                 IEnumerable<AppointmentDetails> appointments = await dataStore.GetConvenientCareAppointmentDetailsAsync("");
+                UrgentCareAppointments.Clear();
                 foreach (AppointmentDetails appointment in appointments)
                     UrgentCareAppointments.Add(appointment);
             }
@@ -132,9 +130,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                // Cleared before the fetch for the same reason as on refresh.
-                UrgentCareAppointments.Clear();
                 IEnumerable<AppointmentDetails> appointments = await dataStore.GetConvenientCareAppointmentDetailsAsync("");
+                UrgentCareAppointments.Clear();
                 foreach (AppointmentDetails appointment in appointments)
                     UrgentCareAppointments.Add(appointment);
             }

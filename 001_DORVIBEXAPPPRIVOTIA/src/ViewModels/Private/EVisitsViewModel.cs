@@ -73,8 +73,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private {
                     return;
                 }
 
-                EvisitList.Clear();
                 EVisits = await dataStore.GetEVisitsAsync("");
+                EvisitList.Clear();
                 Sort();
             }
             catch (Exception ex)
@@ -131,8 +131,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private {
                     return;
                 }
 
-                EvisitList.Clear();
                 EVisits = await dataStore.GetEVisitsAsync("");
+                EvisitList.Clear();
                 Sort();
             }
             catch (Exception ex)

@@ -95,13 +95,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Immunizations.Clear();
-
                 // Reload Immunization List
                 var immunizations = await dataStore.GetImmunizationsAsync();
-                // The list was cleared before the await, so it shows empty while loading and stays
-                // empty if the request throws.
+
+                // Clear Existing Data
+                Immunizations.Clear();
                 foreach (var immunization in immunizations)
                 {
                     Immunizations.Add(immunization);
@@ -165,11 +163,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Immunizations.Clear();
-
                 // Load Items
                 var immunizations = await dataStore.GetImmunizationsAsync();
+
+                // Clear Existing Data
+                Immunizations.Clear();
                 foreach (var immunization in immunizations)
                 {
                     Immunizations.Add(immunization);

@@ -105,12 +105,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Medications.Clear();
-
                 // Reload Medication List
                 var medications = await dataStore.GetActiveMedicationsAsync();
-                // Medications was emptied before the await, so a failed request leaves it empty.
+
+                // Clear Existing Data
+                Medications.Clear();
                 foreach (var medication in medications)
                 {
                     Medications.Add(medication);
@@ -172,11 +171,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Medications.Clear();
-
                 // Load Items
                 var medications = await dataStore.GetActiveMedicationsAsync();
+
+                // Clear Existing Data
+                Medications.Clear();
                 foreach (var medication in medications)
                 {
                     Medications.Add(medication);

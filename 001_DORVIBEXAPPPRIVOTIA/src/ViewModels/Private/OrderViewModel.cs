@@ -92,12 +92,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Orders.Clear();
-
                 // Reload Order List
                 var orders = await dataStore.GetOrdersAsync();
-                // Orders was already cleared, so a throwing request leaves the list empty.
+
+                // Clear Existing Data
+                Orders.Clear();
                 foreach (var order in orders)
                 {
                     Orders.Add(order);
@@ -159,11 +158,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Orders.Clear();
-
                 // Load Items
                 var orders = await dataStore.GetOrdersAsync();
+
+                // Clear Existing Data
+                Orders.Clear();
                 foreach (var order in orders)
                 {
                     Orders.Add(order);

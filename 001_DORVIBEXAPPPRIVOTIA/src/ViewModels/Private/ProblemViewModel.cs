@@ -92,12 +92,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Problems.Clear();
-
                 // Reload Problem List
                 var problems = await dataStore.GetProblemsAsync();
-                // Problems was cleared before the await, so a failed request leaves it empty.
+
+                // Clear Existing Data
+                Problems.Clear();
                 foreach (var problem in problems)
                 {
                     Problems.Add(problem);
@@ -157,11 +156,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 #endregion
 
-                // Clear Existing Data
-                Problems.Clear();
-
                 // Load Items
                 var problems = await dataStore.GetProblemsAsync();
+
+                // Clear Existing Data
+                Problems.Clear();
                 foreach (var problem in problems)
                 {
                     Problems.Add(problem);

@@ -80,10 +80,11 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 else
                 {
-                    // Clearing first replaces the list rather than adding to it. If the fetch
-                    // throws after this point, the list stays empty.
+                    // The list is replaced once the fetch returns, so a fetch that throws leaves it
+                    // as it was.
+                    var details = await dataStore.GetResultDetailsAsync(ActivityId, "");
                     ResultDetails.Clear();
-                    foreach (ResultDetails result in await dataStore.GetResultDetailsAsync(ActivityId, ""))
+                    foreach (ResultDetails result in details)
                     {
                         ResultDetails.Add(result);
                     }
@@ -146,8 +147,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 else
                 {
+                    var details = await dataStore.GetResultDetailsAsync(ActivityId, "");
                     ResultDetails.Clear();
-                    foreach (ResultDetails result in await dataStore.GetResultDetailsAsync(ActivityId, ""))
+                    foreach (ResultDetails result in details)
                     {
                         ResultDetails.Add(result);
                     }

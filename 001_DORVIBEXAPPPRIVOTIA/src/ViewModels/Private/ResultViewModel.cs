@@ -92,8 +92,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
-                Results.Clear();
                 var results = await dataStore.GetResultsAsync();
+                Results.Clear();
                 foreach (var result in results.OrderByDescending(r => r.DatePerformed))
                     Results.Add(result);
             }

@@ -87,8 +87,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 else
                 {
+                    var appointments = await dataStore.GetUrgentCareAppointmentDetailsAsync("");
                     UrgentCareAppointments.Clear();
-                    foreach (AppointmentDetails appt in await dataStore.GetUrgentCareAppointmentDetailsAsync(""))
+                    foreach (AppointmentDetails appt in appointments)
                     {
                         UrgentCareAppointments.Add(appt);
                     }
@@ -159,8 +160,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 }
                 else
                 {
+                    var appointments = await dataStore.GetUrgentCareAppointmentDetailsAsync("");
                     UrgentCareAppointments.Clear();
-                    foreach (AppointmentDetails appt in await dataStore.GetUrgentCareAppointmentDetailsAsync(""))
+                    foreach (AppointmentDetails appt in appointments)
                     {
                         UrgentCareAppointments.Add(appt);
                     }
