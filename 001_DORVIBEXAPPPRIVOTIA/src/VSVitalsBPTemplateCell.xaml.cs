@@ -88,12 +88,11 @@ namespace DORVIBEX.APP.PRIVOTIA
 			if (item != null)
 			{
 				try{
-					// A failure anywhere in parsing or lookup leaves the cell showing whatever it
-					// displayed before.
+					// A failure anywhere in parsing or lookup clears the cell's reading.
 					List<Models.VisitVital> temp = item.Vitals.vitals.ToList<Models.VisitVital>();
 					// Takes the first space-separated token, so "120 mmHg" becomes 120. If no
 					// vital has this name, Find returns null, the catch handles it, and the labels
-					// keep their earlier text.
+					// are cleared.
 					var systo = Convert.ToDouble(temp.Find(e => e.name == "Systolic").value.Split(' ')[0]);
 					var diast = Convert.ToDouble(temp.Find(e => e.name == "Diastolic").value.Split(' ')[0]);
 					// The hide-gauges branch never assigns Scales, so the pointer indexes below
@@ -111,7 +110,13 @@ namespace DORVIBEX.APP.PRIVOTIA
 					VitalsDisclosure = item.Vitals.vitalExclaimer; 
 				}catch (Exception e)
 				{
-					//skip 
+					if(SystolicGauge.IsVisible)
+					{
+						SystolicGauge.Scales[0].Pointers[4].Value = SystolicGauge.Scales[0].StartValue;
+						SystolicGauge.Scales[0].Pointers[9].Value = SystolicGauge.Scales[0].StartValue;
+					}
+					SystolicLbl.Text = string.Empty;
+					BPDescriptionLbl.Text = string.Empty;
 				}
 			}
 		}
