@@ -87,8 +87,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
                 // Clearing happens only after the connectivity check, so the user keeps the old
                 // list while offline.
+                var appointments = await dataStore.GetAppointmentDetailsAsync(ApptStatus);
                 Appointments.Clear();
-                foreach (var appt in await dataStore.GetAppointmentDetailsAsync(ApptStatus))
+                foreach (var appt in appointments)
                     Appointments.Add(appt);
             }
             catch (Exception ex)
@@ -146,8 +147,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     return;
                 }
 
+                var appointments = await dataStore.GetAppointmentDetailsAsync(ApptStatus);
                 Appointments.Clear();
-                foreach (var appt in await dataStore.GetAppointmentDetailsAsync(ApptStatus))
+                foreach (var appt in appointments)
                     Appointments.Add(appt);
             }
             catch (Exception ex)
@@ -291,7 +293,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             int.TryParse(appointment.Duration, out durationDate);
             var endTime = appointment.DTTM.ToUniversalTime().AddMinutes(durationDate);
             var title = appointment.ScheduledBy;
-            var location = appointment.Location.FullAddress;
+            var location = appointment.Location?.FullAddress;
             var notes = $"Provider: \n{appointment.Provider.Name}\n\nDepartment: \n{appointment.Department.Name}\n\nReason: \n{appointment.Comment}";
             // Alarm lead time passed to CalendarHelper.AddReminder.
             var alarm = 60;
