@@ -79,8 +79,8 @@ namespace DORVIBEX.APP.PRIVOTIA
             }
             catch (System.Exception ex)
             {
-                var hande = await HandleException(ex);
-                if (!hande)
+                var handled = await HandleException(ex);
+                if (!handled)
                 {
                     await page.DisplayAlert("Error!", "An error occurred during the request. Please try again!", "OK");
                     Insights.Report(ex);

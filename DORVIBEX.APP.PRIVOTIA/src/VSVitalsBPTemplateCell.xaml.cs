@@ -89,12 +89,12 @@ namespace DORVIBEX.APP.PRIVOTIA
 			{
 				try{
 					// A failure anywhere in parsing or lookup clears the cell's reading.
-					List<Models.VisitVital> temp = item.Vitals.vitals.ToList<Models.VisitVital>();
+					List<Models.VisitVital> vitals = item.Vitals.vitals.ToList<Models.VisitVital>();
 					// Takes the first space-separated token, so "120 mmHg" becomes 120. If no
 					// vital has this name, Find returns null, the catch handles it, and the labels
 					// are cleared.
-					var systo = Convert.ToDouble(temp.Find(e => e.name == "Systolic").value.Split(' ')[0]);
-					var diast = Convert.ToDouble(temp.Find(e => e.name == "Diastolic").value.Split(' ')[0]);
+					var systo = Convert.ToDouble(vitals.Find(e => e.name == "Systolic").value.Split(' ')[0]);
+					var diast = Convert.ToDouble(vitals.Find(e => e.name == "Diastolic").value.Split(' ')[0]);
 					// The hide-gauges branch never assigns Scales, so the pointer indexes below
 					// would throw if this check were removed.
 					if(SystolicGauge.IsVisible)

@@ -131,9 +131,9 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
 				// Only an EVisitsDetailPage is told the data changed; other page types are
 				// skipped.
-				EVisitsDetailPage eVdp = page as EVisitsDetailPage;
-				if (eVdp != null) {
-					await eVdp.NotifyDataLoadedAsync();
+				EVisitsDetailPage detailPage = page as EVisitsDetailPage;
+				if (detailPage != null) {
+					await detailPage.NotifyDataLoadedAsync();
 				}
 			}
 			catch (Exception ex)

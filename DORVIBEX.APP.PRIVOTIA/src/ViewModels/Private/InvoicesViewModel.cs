@@ -89,7 +89,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     {
                         // Each invoice is rebuilt from the listed fields only. The list keeps the
                         // service's order and is not sorted.
-                        var invoice1 = new Invoice()
+                        var invoiceCopy = new Invoice()
                         {
                             invoiceNumber = invoice.invoiceNumber,
                             provider = invoice.provider,
@@ -106,7 +106,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                             createdDate = invoice.createdDate,
                             isUnpaid = invoice.isUnpaid
                         };
-                        Invoices.Add(invoice1);
+                        Invoices.Add(invoiceCopy);
                     }
                 }
             }

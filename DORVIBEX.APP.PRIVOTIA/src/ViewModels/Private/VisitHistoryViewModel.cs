@@ -68,21 +68,21 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 				// A null result from the store throws here and is shown as the generic error.
 				foreach (var appt in appointments)
 				{
-					AppointmentDetails appTmp = new AppointmentDetails ();
-					appTmp.DTTM = appt.dttm;
-					appTmp.AppointmentId = appt.id.ToString ();
-					appTmp.AppointmentNumber = appt.appointmentNumber;
-					appTmp.Provider = new AppointmentProvider () { 
+					AppointmentDetails details = new AppointmentDetails ();
+					details.DTTM = appt.dttm;
+					details.AppointmentId = appt.id.ToString ();
+					details.AppointmentNumber = appt.appointmentNumber;
+					details.Provider = new AppointmentProvider () { 
 						Name = appt.provider,
 						Id = appt.providerId
 					};
-					appTmp.Department = new AppointmentDepartment () { Name = appt.department };
-					appTmp.Comment = appt.reason;
+					details.Department = new AppointmentDepartment () { Name = appt.department };
+					details.Comment = appt.reason;
 					// Location is left empty on purpose; the summary screen's LocationAddress
 					// reads through it, so it must not be null.
-					appTmp.Location = new AppointmentLocation ();
+					details.Location = new AppointmentLocation ();
 
-					Appointments.Add (appTmp);
+					Appointments.Add (details);
 				}
             }
             catch (System.Exception ex)

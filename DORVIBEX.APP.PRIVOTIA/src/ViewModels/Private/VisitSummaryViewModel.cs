@@ -341,8 +341,8 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 var bmiSection = new VSVitalsBMIViewModel() { Vitals = vitals };
                 VisitSummaryList.Add(bmiSection);
                 //Details
-                var bvpSection = new VSVitalsDetailViewModel() { Vitals = vitals, AppointmentTime = VSVisitDetail.encounterDate};
-                VisitSummaryList.Add(bvpSection);
+                var detailsSection = new VSVitalsDetailViewModel() { Vitals = vitals, AppointmentTime = VSVisitDetail.encounterDate};
+                VisitSummaryList.Add(detailsSection);
 
             }
             catch (System.Exception e)
