@@ -74,7 +74,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 //if unhandled exception occurs
                 if (!await HandleException(e, false, true, "active allergens"))
                 {
-                    await page.DisplayAlert("Sorry", $"We are unable to {"refresh active allergens"} at the moment. Please wait a few minutes and try again.", "OK");
+                    await page.DisplayAlert("Sorry", "We are unable to refresh active allergens at the moment. Please wait a few minutes and try again.", "OK");
                     Insights.Report(e, Insights.Severity.Warning);
                 }
             }
@@ -128,7 +128,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 //if unhandled exception occurs
                 if (!await HandleException(e, false, true, "active allergens"))
                 {
-                    await page.DisplayAlert("Sorry", $"We are unable to {"load active allergens"} at the moment. Please wait a few minutes and try again.", "OK");
+                    await page.DisplayAlert("Sorry", "We are unable to load active allergens at the moment. Please wait a few minutes and try again.", "OK");
                     Insights.Report(e, Insights.Severity.Warning);
                 }
             }

@@ -83,7 +83,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             }
             catch (Exception ex)
             {
-                SetError("Sorry", $"We are unable to {"load convenient care check-in locations"} at the moment. Please wait a few minutes and try again.", true);
+                SetError("Sorry", "We are unable to load convenient care check-in locations at the moment. Please wait a few minutes and try again.", true);
                 Insights.Report(ex);
                 return;
             }

@@ -109,7 +109,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     if (!await HandleException(ex, true, false, "convenient care appointment"))
                     {
-                        await page.DisplayAlert("Sorry", $"No {"convenient care appointment"} found at this time.", "OK");
+                        await page.DisplayAlert("Sorry", "No convenient care appointment found at this time.", "OK");
                         Insights.Report(ex);
                     }
                     return;

@@ -94,7 +94,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     if (!await HandleException(ex, true, false))
                     {
-                        await page.DisplayAlert("Sorry", $"We are unable to {"load urgent care search criteria"} at the moment. Please wait a few minutes and try again.", "OK");
+                        await page.DisplayAlert("Sorry", "We are unable to load urgent care search criteria at the moment. Please wait a few minutes and try again.", "OK");
                         Insights.Report(ex);
                     }
                     return false;
@@ -102,7 +102,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
 
                 if (!await HandleException(ex))
                 {
-                    await page.DisplayAlert("Sorry", $"We are unable to {"load urgent care search criteria"} at the moment. Please wait a few minutes and try again.", "OK");
+                    await page.DisplayAlert("Sorry", "We are unable to load urgent care search criteria at the moment. Please wait a few minutes and try again.", "OK");
                     Insights.Report(ex);
                 }
             }
@@ -147,7 +147,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     // as written.
                     if (!await HandleException(ex, true, false, "urgent care appointment "))
                     {
-                        await page.DisplayAlert("Not Found", $"No {"urgent care appointment"} found at this time.", "OK");
+                        await page.DisplayAlert("Not Found", "No urgent care appointment found at this time.", "OK");
                         Insights.Report(ex);
                     }
                     return;

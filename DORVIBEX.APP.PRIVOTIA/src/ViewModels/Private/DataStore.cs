@@ -336,7 +336,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             }
             catch (Exception ex)
             {
-                SetError("Sorry", $"We are unable to {"load urgent care locations"} at the moment. Please wait a few minutes and try again.");
+                SetError("Sorry", "We are unable to load urgent care locations at the moment. Please wait a few minutes and try again.");
                 Xamarin.Insights.Report(ex);
             }
             finally
@@ -438,7 +438,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                     {
                         // Forbidden errors take the HandleException overload with the extra flag.
                         // The fallback message is the same as the other branch.
-                        await page.DisplayAlert("Sorry", $"We are unable to {"load convenient care search criteria"} at the moment. Please wait a few minutes and try again.", "OK");
+                        await page.DisplayAlert("Sorry", "We are unable to load convenient care search criteria at the moment. Please wait a few minutes and try again.", "OK");
                         Xamarin.Insights.Report(ex);
                     }
                 }
@@ -446,7 +446,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     if (!(await HandleException(ex)))
                     {
-                        await page.DisplayAlert("Sorry", $"We are unable to {"load convenient care search criteria"} at the moment. Please wait a few minutes and try again.", "OK");
+                        await page.DisplayAlert("Sorry", "We are unable to load convenient care search criteria at the moment. Please wait a few minutes and try again.", "OK");
                         Xamarin.Insights.Report(ex);
                     }
                 }
@@ -498,7 +498,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     if (!(await HandleException(ex, true, false, "convenient care ")))
                     {
-                        await page.DisplayAlert("Not Found", $"No {"convenient care appointment"} found at this time.", "OK");
+                        await page.DisplayAlert("Not Found", "No convenient care appointment found at this time.", "OK");
                         Xamarin.Insights.Report(ex);
                     }
                 }
@@ -606,7 +606,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     if (!(await HandleException(ex, true, false, "urgent care appointment")))
                     {
-                        await page.DisplayAlert("Sorry", $"No {"urgent care appointment"} found at this time.", "OK");
+                        await page.DisplayAlert("Sorry", "No urgent care appointment found at this time.", "OK");
                         Xamarin.Insights.Report(ex);
                     }
                 }

@@ -99,7 +99,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     await page.DisplayAlert(
                         "Sorry",
-                        $"We are unable to {"refresh result details"} at the moment. Please wait a few minutes and try again.",
+                        "We are unable to refresh result details at the moment. Please wait a few minutes and try again.",
                         "OK");
                     Xamarin.Insights.Report(e);
                 }
@@ -161,7 +161,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 {
                     await page.DisplayAlert(
                         "Sorry",
-                        $"We are unable to {"load result details"} at the moment. Please wait a few minutes and try again.",
+                        "We are unable to load result details at the moment. Please wait a few minutes and try again.",
                         "OK");
                     Xamarin.Insights.Report(e);
                 }

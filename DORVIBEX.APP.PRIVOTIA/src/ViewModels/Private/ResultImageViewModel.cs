@@ -91,7 +91,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
                 // reported.
                 await page.DisplayAlert(
                     "Sorry",
-                    $"We are unable to {"load result"} at the moment. Please wait a few minutes and try again.",
+                    "We are unable to load result at the moment. Please wait a few minutes and try again.",
                     "OK");
                 Xamarin.Insights.Report(e);
             }

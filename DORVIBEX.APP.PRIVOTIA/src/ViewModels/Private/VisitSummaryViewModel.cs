@@ -544,7 +544,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             }
             catch (System.Exception ex)
             {
-                await page.DisplayAlert("Sorry", $"We are unable to {"load result"} at the moment. Please wait a few minutes and try again.", "OK");
+                await page.DisplayAlert("Sorry", "We are unable to load result at the moment. Please wait a few minutes and try again.", "OK");
                 Xamarin.Insights.Report(ex, Xamarin.Insights.Severity.Warning);
             }
             finally
