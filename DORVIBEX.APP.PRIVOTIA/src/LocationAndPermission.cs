@@ -12,7 +12,7 @@ namespace DORVIBEX.APP.PRIVOTIA
             // Access counts as denied until something explicitly sets it.
             AccessGranted = false;
             // A fixed fallback point is used until a real position replaces it.
-            CurrentPosition = new Position(36.114647, -115.172813);
+            CurrentPosition = new Position(Controls.AppConstants.LASLatitude, Controls.AppConstants.LASLongitude);
         }
     }
 }

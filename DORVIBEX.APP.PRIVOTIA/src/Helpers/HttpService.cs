@@ -240,7 +240,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Helpers
                 case System.Net.HttpStatusCode.ProxyAuthenticationRequired:
                     break;
                 default:
-                    if((int)response.StatusCode == 500)
+                    if(response.StatusCode == System.Net.HttpStatusCode.InternalServerError)
                     {
                         throw new InternalServerErrorException(responseContent);
                     }

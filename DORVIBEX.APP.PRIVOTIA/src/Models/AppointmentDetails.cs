@@ -151,8 +151,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Models
             // and returns false.
             get
             {
-                string s = this.Status;
-                switch (s)
+                switch (Status)
                 {
                     case "Pending":
                         return true;

@@ -179,7 +179,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Models
                     FontIcon = FontelloIcon.Calendar, FontIconSize = 52, FontIconColor = Color.FromHex("68AF11"),
                     Column = 1, Row = 0,
                     NavigateType = typeof(AppointmentsPage),
-                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString()
+                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending)
                 },
                 new DashboardItem() 
                 { 
@@ -188,7 +188,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Models
                     FontIcon = FontelloIcon.Clock2, FontIconSize = 52, FontIconColor = Color.FromHex("68AF11"),
                     Column = 0, Row = 1,
                     NavigateType = typeof(AppointmentsPage),
-                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Completed).ToString()
+                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Completed)
                 },
                 new DashboardItem() 
                 { 
@@ -197,7 +197,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Models
                     FontIcon = FontelloIcon.Cancel, FontIconSize = 52, FontIconColor = Color.FromHex("686868"),
                     Column = 1, Row = 1,
                     NavigateType = typeof(AppointmentsPage),
-                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Canceled).ToString()
+                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Canceled)
                 }
             };
         }
@@ -224,7 +224,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Models
                     FontIcon = FontelloIcon.Clock2, FontIconSize = 52, FontIconColor = Color.FromHex("686868"),
                     Column = 1, Row = 0,
                     NavigateType = typeof(UrgentCareAppointmentsPage),
-                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString()
+                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending)
                 }
             };
         }
@@ -252,7 +252,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Models
                     FontIcon = FontelloIcon.Clock2, FontIconSize = 52, FontIconColor = Color.Green,
                     Column = 1, Row = 0,
                     NavigateType = typeof(ConvenientCareAppointmentsPage),
-                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString() 
+                    NavigationParam = Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending) 
                 }
             };
         }

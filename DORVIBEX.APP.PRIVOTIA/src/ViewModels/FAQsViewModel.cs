@@ -145,7 +145,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
             var sorted = from o in FAQs
                          orderby o.DisplayOrder, o.Category
                          group o by o.Category into faqGroup
-                         select new Grouping<string, FAQ>(faqGroup.Key.ToString(), faqGroup);
+                         select new Grouping<string, FAQ>(faqGroup.Key, faqGroup);
 
             foreach (var sortedItem in sorted)
                 FAQsGrouped.Add(sortedItem);

@@ -171,8 +171,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
         // handle the common exceptions
         var commonException = await HandleException(ex);
         if (!commonException) {
-          var action = string.Format("create the account");
-          await page.DisplayAlert("Sorry", $"We are unable to {action} at the moment. Please wait a few minutes and try again.", "OK");
+          await page.DisplayAlert("Sorry", "We are unable to create the account at the moment. Please wait a few minutes and try again.", "OK");
           Insights.Report(ex);
         }
       }

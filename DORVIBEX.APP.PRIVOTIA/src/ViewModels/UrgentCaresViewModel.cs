@@ -81,8 +81,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels
         return true;
       }
       catch (Exception ex) {
-        var action = string.Format("load urgent care locations");
-        await page.DisplayAlert("Sorry", $"We are unable to {action} at the moment. Please wait a few minutes and try again.", "OK");
+        await page.DisplayAlert("Sorry", "We are unable to load urgent care locations at the moment. Please wait a few minutes and try again.", "OK");
         Insights.Report(ex, Xamarin.Insights.Severity.Warning);
       }
       finally {

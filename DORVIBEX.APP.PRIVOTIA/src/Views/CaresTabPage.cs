@@ -21,7 +21,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
         {
             // Fixed starting coordinate used until something replaces it; every child page gets
             // this instance.
-            CurrentPosition = new Position(36.114647, -115.172813);
+            CurrentPosition = new Position(Controls.AppConstants.LASLatitude, Controls.AppConstants.LASLongitude);
 
             locationsPage = new LocationsPage(this);
             caresPage = new ConvenientCaresPage(this);

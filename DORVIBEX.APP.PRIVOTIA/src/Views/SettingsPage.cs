@@ -98,7 +98,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
 			if (Settings.DefaultWebApiIndex == AppConstants.DefaultWebApiIndex_NotSaved)
 			{
 				// Index 2 is the production entry, matching DefaultWebApi below.
-				Settings.DefaultWebApiIndex = 2;
+				Settings.DefaultWebApiIndex = AppConstants.DefaultWebApiIndexValue;
 				Settings.DefaultWebApi = "portal.example";
 				Settings.WebApi_Dev = "portaltest.example";
 				Settings.WebApi_Test = "portalstage.example";

@@ -72,8 +72,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private {
             get {
                 // The getter always rebuilds this text from the collection's current count. The
                 // value passed to the setter only raises the change notification.
-                string count = string.Format("RenewableMedications.Count: {0}", RenewableMedications.Count.ToString());
-                return count;
+                return string.Format("RenewableMedications.Count: {0}", RenewableMedications.Count);
             }
             set { SetProperty(ref medicationCount, value, "MedicationCount"); }
         }

@@ -302,7 +302,7 @@ namespace DORVIBEX.APP.PRIVOTIA.ViewModels.Private
             AppointmentDetails tappedUCApptDetails = sender as AppointmentDetails;
             // Status is compared as text with the enum name, so only an exact match to "Pending"
             // allows cancelling. Any other casing counts as not pending.
-            if (tappedUCApptDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString())
+            if (tappedUCApptDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending))
             {
                 if (await page.DisplayAlert("Cancel Appointment", "You are about to cancel this pending appointment. Are you sure?", "YES", "NO"))
                 {

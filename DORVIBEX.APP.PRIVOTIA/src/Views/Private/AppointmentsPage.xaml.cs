@@ -71,7 +71,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 			var appointmentDetails = mi.CommandParameter as AppointmentDetails;
 			// Only pending appointments can be added; the text needs Provider to be set, while
 			// Location may be missing.
-			if (appointmentDetails != null && appointmentDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString())
+			if (appointmentDetails != null && appointmentDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending))
 			{
 				var sb = new StringBuilder();
 				sb.AppendFormat("\nWHEN:\n{0:MMM d, yyyy h:mm tt}\n\n",appointmentDetails.DTTM);
@@ -95,7 +95,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 			var appointmentDetails = mi.CommandParameter as AppointmentDetails;
 			// Cancelling is handed to the same command the row's cancel icon uses, and only for
 			// pending appointments.
-			if(appointmentDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString())
+			if(appointmentDetails.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending))
 			{
 				viewModel.OnApptTappedCommand.Execute(appointmentDetails);
 			} else {

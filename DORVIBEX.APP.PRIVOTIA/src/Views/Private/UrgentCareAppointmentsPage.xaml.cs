@@ -50,7 +50,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
             // Status holds the enum member's name as text, so only rows whose status reads
             // "Pending" can be cancelled.
-            if (appt.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending).ToString())
+            if (appt.Status == Enum.GetName(typeof(AppointmentStatus), AppointmentStatus.Pending))
             {
                 viewModel.CancelAppointmentCommand.Execute(appt.Id);
             }
