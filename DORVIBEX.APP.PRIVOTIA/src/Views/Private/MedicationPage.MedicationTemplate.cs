@@ -46,15 +46,15 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 				// bindings then apply no converter.
 				IValueConverter stringSource = FindConverter("stringSource");
 
-				AddRow(grid, 0, "\uE860", IconColor, CreateDetailLabel("Instruction", null), "Instruction", stringSource);
+				AddRow(grid, 0, FontelloIcon.Information, IconColor, CreateDetailLabel("Instruction", null), "Instruction", stringSource);
 				// RecordedDate and DaysSupply pass no visibility path, so their icon and text are
 				// always shown, even when the value is empty.
-				AddRow(grid, 1, "\uE81F", IconColor, CreateDetailLabel("RecordedDate", "RECORDED: {0:MMM d, yyyy}"), null, stringSource);
-				AddRow(grid, 2, "\uE804", IconColor, CreateDetailLabel("PrescribingProvider", "PRESCRIBED: {0}"), "PrescribingProvider", stringSource);
-				AddRow(grid, 3, "\uE823", IconColor, CreateDetailLabel("Dosage", "DOSAGE: {0}"), "Dosage", stringSource);
-				AddRow(grid, 4, "\uE825", IconColor, CreateDetailLabel("DaysSupply", "SUPPLY: {0}"), null, stringSource);
-				AddRow(grid, 5, "\uE827", IconColor, CreateDetailLabel("Quantity", "QUANTITY: {0}"), "Quantity", stringSource);
-				AddRow(grid, 6, "\uE80D", IconColor, CreateDetailLabel("Pharmacy", "PHARMACY: {0}"), "Pharmacy", stringSource);
+				AddRow(grid, 1, FontelloIcon.Calendar2, IconColor, CreateDetailLabel("RecordedDate", "RECORDED: {0:MMM d, yyyy}"), null, stringSource);
+				AddRow(grid, 2, FontelloIcon.Doctor, IconColor, CreateDetailLabel("PrescribingProvider", "PRESCRIBED: {0}"), "PrescribingProvider", stringSource);
+				AddRow(grid, 3, FontelloIcon.Cup, IconColor, CreateDetailLabel("Dosage", "DOSAGE: {0}"), "Dosage", stringSource);
+				AddRow(grid, 4, FontelloIcon.Calendar3, IconColor, CreateDetailLabel("DaysSupply", "SUPPLY: {0}"), null, stringSource);
+				AddRow(grid, 5, FontelloIcon.Flask, IconColor, CreateDetailLabel("Quantity", "QUANTITY: {0}"), "Quantity", stringSource);
+				AddRow(grid, 6, FontelloIcon.MapMarker, IconColor, CreateDetailLabel("Pharmacy", "PHARMACY: {0}"), "Pharmacy", stringSource);
 
 				var callLabel = new Label
 				{
@@ -65,7 +65,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 				};
 				callLabel.SetBinding(Label.TextProperty, new Binding("PharmacyPhone", stringFormat: "CALL: {0}"));
 
-				StackLayout callIconStack = CreateIconStack(7, "\uE80F", CallColor, "PharmacyPhone", stringSource);
+				StackLayout callIconStack = CreateIconStack(7, FontelloIcon.Phone, CallColor, "PharmacyPhone", stringSource);
 				grid.Children.Add(callIconStack);
 
 				StackLayout callStack = CreateTextStack(7, "PharmacyPhone", stringSource);
