@@ -59,10 +59,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
             var file = new Java.IO.File(path);
             file.SetReadable(true);
 
-            Android.Net.Uri path2 = Android.Net.Uri.FromFile(file);
+            Android.Net.Uri fileUri = Android.Net.Uri.FromFile(file);
 
             Intent intent = new Intent(Intent.ActionView);
-            intent.SetDataAndType(path2,type);
+            intent.SetDataAndType(fileUri,type);
             intent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearWhenTaskReset);
             try
             {

@@ -37,13 +37,12 @@ namespace DORVIBEX.APP.PRIVOTIA.Views
 
             var phone = viewModel.Phone.SafeTrim();
 
-            string temp = phone;
             // Only a run of exactly ten consecutive digits is reshaped, e.g. "5551234567" becomes
             // "(555) 123-4567"; numbers with dashes, spaces or eleven digits are left as typed.
-            temp = Regex.Replace(temp, @"(\d{3})(\d{3})(\d{4})", "($1) $2-$3");
-            // The format string after temp has no effect because temp is a string, so the regex
+            var formattedPhone = Regex.Replace(phone, @"(\d{3})(\d{3})(\d{4})", "($1) $2-$3");
+            // The format string after formattedPhone has no effect because it is a string, so the regex
             // result is what the member sees.
-            if (await DisplayAlert(viewModel.FullName, $"Call this provider at {temp:(###) ###-####}?", "YES", "NO"))
+            if (await DisplayAlert(viewModel.FullName, $"Call this provider at {formattedPhone:(###) ###-####}?", "YES", "NO"))
             {
                 var phoneDialer = MessagingPlugin.PhoneDialer;
                 if (phoneDialer.CanMakePhoneCall)

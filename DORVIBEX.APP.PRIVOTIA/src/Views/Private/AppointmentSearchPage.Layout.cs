@@ -59,18 +59,18 @@ namespace  DORVIBEX.APP.PRIVOTIA.Views.Private
         /// </summary>
         DateTime getStartDate()
         {
-            DateTime sd = (DateTime)DatePickerStartDate.Date;
+            DateTime startDate = DatePickerStartDate.Date;
             // A start date of today or earlier becomes the current moment, time of day included.
             // For example, at 14:30 on 10 Jan, a picked 9 Jan gives 10 Jan 14:30, while a picked
             // 12 Jan stays 12 Jan.
-            return (DateTime.Now.Date >= sd.Date ? DateTime.Now : sd);
+            return (DateTime.Now.Date >= startDate.Date ? DateTime.Now : startDate);
         }
         DateTime getEndDate()
         {
-            DateTime ed = (DateTime)DatePickerEndDate.Date;
+            DateTime endDate = DatePickerEndDate.Date;
             // An end date before today becomes today at midnight. Today or later is kept as
             // picked. Unlike the start date, no time of day is added.
-            return (DateTime.Now.Date > ed.Date ? DateTime.Now.Date : ed);
+            return (DateTime.Now.Date > endDate.Date ? DateTime.Now.Date : endDate);
         }
         #endregion
 

@@ -29,10 +29,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             appService = DependencyService.Get<IAppService>();
             stateService = DependencyService.Get<IStateService>();
 
-            var sc = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand };
+            var scrollView = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand };
             // The background colour is set only on iOS; other platforms keep the default
             // ScrollView background.
-            if (Device.OS == TargetPlatform.iOS) sc.BackgroundColor = AppConstants.MainBackgroundColor;
+            if (Device.OS == TargetPlatform.iOS) scrollView.BackgroundColor = AppConstants.MainBackgroundColor;
 
             var stack = new StackLayout
             {
@@ -126,9 +126,9 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
             };
             stack.Children.Add(buildNumberLabel);
 
-            sc.Content = stack;
+            scrollView.Content = stack;
 
-            Content = sc;
+            Content = scrollView;
 
             infoMenuListView.ItemSelected += async (sender, e) =>
             {
@@ -187,8 +187,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
         //Shows the disclaimer modal page before opening the NowClinic app
         private async Task OpenNowClinicApp()
         {
-            var page = new NowClinicDisclaimerPage();
-            await Navigation.PushModalAsync(page);
+            await Navigation.PushModalAsync(new NowClinicDisclaimerPage());
         }
 
         private void InitializeToolbarItems()

@@ -43,8 +43,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 					ViewModel.QuestionId = ev.Id;
 					ViewModel.ProviderId = ev.Providers.FirstOrDefault().Id;
                 } else {
-                    List<string> l = ev.Providers.Select(p => p.Name).ToList();
-                    string selectedProvider = await DisplayActionSheet("Select Provider", "Cancel", null, l.ToArray());
+                    string selectedProvider = await DisplayActionSheet("Select Provider", "Cancel", null, ev.Providers.Select(p => p.Name).ToArray());
                     // DisplayActionSheet returns the cancel text, or null when dismissed; either
                     // way the row is deselected and no visit starts.
                     if (selectedProvider == null || selectedProvider.CompareTo("Cancel") == 0) {

@@ -151,7 +151,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
         /// </summary>
         protected async void OnSubmit(object sender, EventArgs e)
         {
-            var msg = 0;
+            var invalidCount = 0;
 
             foreach (var question in viewModel.NewEVisitQuestions)
             {
@@ -213,12 +213,12 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
                     }
 
                     if(question.ValidationErr)                   {
-                        msg++;
+                        invalidCount++;
                     }
                 }
             }
 
-            if (msg == 0)
+            if (invalidCount == 0)
             {
                 // The button is disabled only while Execute runs synchronously; if the command
                 // does asynchronous work, the button is enabled again before it finishes.

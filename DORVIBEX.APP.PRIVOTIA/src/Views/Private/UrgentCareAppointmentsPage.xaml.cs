@@ -26,10 +26,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
                 // This returns early on the null selection raised when the handler clears
                 // SelectedItem.
                 if (UrgentCareAppointmentsList.SelectedItem == null) return;
-                var l = UrgentCareAppointmentsList.SelectedItem as AppointmentDetails;
-                if (l.Location != null && !string.IsNullOrWhiteSpace(l.Location.FullAddress))
+                var selected = UrgentCareAppointmentsList.SelectedItem as AppointmentDetails;
+                if (selected.Location != null && !string.IsNullOrWhiteSpace(selected.Location.FullAddress))
                 {
-                    MapHelper.NavigateToLocation(l.Location.FullAddress);
+                    MapHelper.NavigateToLocation(selected.Location.FullAddress);
                 }
                 // Clearing the selection lets the same row be tapped again. It also raises
                 // ItemSelected a second time with a null item.

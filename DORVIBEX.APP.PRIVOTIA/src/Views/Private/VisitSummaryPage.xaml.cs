@@ -63,9 +63,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
             // The switch matches on the runtime type's simple name, so renaming any of these view
             // model classes silently sends its taps to the default branch.
-            string temp = VSListView.SelectedItem.GetType().Name;
-
-            switch (temp)
+            switch (VSListView.SelectedItem.GetType().Name)
             {
                 //Disclosure display popup alert
                 case "VSVitalsViewModel":
