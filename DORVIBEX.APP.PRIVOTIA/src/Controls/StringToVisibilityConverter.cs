@@ -5,8 +5,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 {
     /// <summary>
     /// Returns a bool, not a visibility value. The result is true for a non-empty string and false
-    /// for null or "", so the local isNull holds the opposite of its name. A non-string value makes
-    /// the cast throw. Works one way only.
+    /// for null or "". A non-string value makes the cast throw. Works one way only.
     /// </summary>
     public class StringToVisibilityConverter : IValueConverter
     {
@@ -16,11 +15,11 @@ namespace DORVIBEX.APP.PRIVOTIA.Controls
 
             var stringValue = (string)value;
 
-            bool isNull = false;
+            bool hasText = false;
             if (stringValue != null)
-                isNull = !string.IsNullOrEmpty(stringValue);
+                hasText = !string.IsNullOrEmpty(stringValue);
 
-            return isNull;
+            return hasText;
         }
 
         public object ConvertBack(object value, Type targetType,

@@ -76,8 +76,8 @@ namespace DORVIBEX.APP.PRIVOTIA.Views.Private
 
         public async void OnEvisitResponse(object sender, EventArgs e)
         {
-            var viewcell = ((Xamarin.Forms.MenuItem)sender);
-            var evisitModel = viewcell.CommandParameter as EvisitListResult;
+            var menuItem = ((Xamarin.Forms.MenuItem)sender);
+            var evisitModel = menuItem.CommandParameter as EvisitListResult;
 
             // Only a visit that is not completed and is marked Followup counts as needing a
             // response; a missing CommandParameter gets the "does not require" alert.
