@@ -54,23 +54,24 @@ namespace DORVIBEX.APP.PRIVOTIA
 		string GetDescription(double systoD, double diastD)
 		{
 			var description = "Normal";  
-			// The first matching branch wins, checked from Normal upward. For example, 130/70
-			// gives Prehypertension.
-			if (systoD >= 120 && systoD < 140 || diastD >= 80 && diastD < 90)
+			// The first matching branch wins, checked from Hypertensive Crisis downward, so the
+			// higher category of the two readings is given. For example, 130/70 gives
+			// Prehypertension and 142/84 gives High Blood Pressure Stage 1.
+			if (systoD >= 180 || diastD >= 110)
 			{
-				description = "Prehypertension"; 
-			}
-			else if (systoD >= 140 && systoD < 160 || diastD >= 90 && diastD < 100)
-			{
-				description = "High Blood Pressure Stage 1"; 
+				description = "Hypertensive Crisis";
 			}
 			else if (systoD >= 160 && systoD < 180 || diastD >= 100 && diastD < 110)
 			{
 				description = "High Blood Pressure Stage 2"; 
 			}
-			else if (systoD >= 180 || diastD >= 110)
+			else if (systoD >= 140 && systoD < 160 || diastD >= 90 && diastD < 100)
 			{
-				description = "Hypertensive Crisis";
+				description = "High Blood Pressure Stage 1"; 
+			}
+			else if (systoD >= 120 && systoD < 140 || diastD >= 80 && diastD < 90)
+			{
+				description = "Prehypertension"; 
 			}
 
 			return description; 

@@ -178,6 +178,8 @@ public class EVisitsAndPaymentsTests : IClassFixture<Portal>
             var summary = phone.Send("tap Annual physical");
             Assert.Contains("] Visit Summary*", summary);
             Assert.Contains("Jun 14, 2026 9:30 AM", summary);
+            // Systolic in Stage 1 and diastolic in prehypertension: the higher category is given.
+            Assert.Contains("row: Blood Pressure | 142/84 | High Blood Pressure Stage 1", summary);
             phone.Send("tab Visit History");
             Assert.Contains("] Visit Summary*", phone.Send("tap Annual physical"));
 
