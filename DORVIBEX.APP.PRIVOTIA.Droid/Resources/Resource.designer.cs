@@ -41,5 +41,10 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
         {
             public const int MainTheme = 0x7f040000;
         }
+
+        public partial class Xml
+        {
+            public const int file_paths = 0x7f050000;
+        }
     }
 }

@@ -10,6 +10,7 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using System.Threading.Tasks;
 using Android.Widget;
+using AndroidX.Core.Content;
 using Xamarin.Forms;
 
 [assembly: Dependency(typeof(FileHelper))]
@@ -51,7 +52,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
             string state = Android.OS.Environment.ExternalStorageState;
 
             string type = "application/pdf";
-            string path = Android.OS.Environment.ExternalStorageDirectory + "/" + "result" + ".pdf";
+            string path = global::Xamarin.Forms.Forms.Context.CacheDir + "/" + "result" + ".pdf";
 
 
             System.IO.File.WriteAllBytes(path, bytes);
@@ -59,11 +60,11 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
             var file = new Java.IO.File(path);
             file.SetReadable(true);
 
-            Android.Net.Uri fileUri = Android.Net.Uri.FromFile(file);
+            Android.Net.Uri fileUri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, global::Xamarin.Forms.Forms.Context.PackageName + ".fileprovider", file);
 
             Intent intent = new Intent(Intent.ActionView);
             intent.SetDataAndType(fileUri,type);
-            intent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearWhenTaskReset);
+            intent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearWhenTaskReset | ActivityFlags.GrantReadUriPermission);
             try
             {
                 global::Xamarin.Forms.Forms.Context.StartActivity(intent);
@@ -89,7 +90,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
                 try
                 {
                     
-                    Java.IO.File file = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory + "/" + "result" + ".pdf");
+                    Java.IO.File file = new Java.IO.File(global::Xamarin.Forms.Forms.Context.CacheDir + "/" + "result" + ".pdf");
                     if (file.Exists())
                     {
                         file.Delete();

@@ -1,5 +1,5 @@
+using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -125,7 +125,8 @@ public class MedicalRecordsTests : IClassFixture<Portal>
     [Fact]
     public void ResultsOpenTheirDetailsOrTheirDocumentWhichIsDeletedOnReturn()
     {
-        using (var phone = portal.Phone("--location", "47.61,-122.33"))
+        var data = Path.Combine(Path.GetTempPath(), "privotia-test-" + Guid.NewGuid().ToString("N"));
+        using (var phone = portal.Phone("--location", "47.61,-122.33", "--data", data))
         {
             var results = Open(phone, "Results");
             Assert.Matches(@"Complete Blood Count \| Nov 20, 2026 \| Final\n.*Spirometry Report.*\n.*Chest X-Ray.*\n.*Lipid Panel \| Jun 10, 2026 \| Final", results);
@@ -141,8 +142,10 @@ public class MedicalRecordsTests : IClassFixture<Portal>
             Assert.Contains("No result details found at this time.", phone.Send("tap Urine Culture"));
             Assert.Contains("=== My Results ===", phone.Send("answer OK"));
 
+            // The document stays in the app's cache folder; the viewer gets a content URI to it.
             var opened = phone.Send("tap Chest X-Ray, 2 Views");
-            var path = Regex.Match(opened, @"\[device\] opened file://(\S*/result\.pdf) \(application/pdf\)").Groups[1].Value;
+            Assert.Contains("[device] opened content://com.dorvibex.app.privotia.fileprovider/cache/result.pdf (application/pdf)", opened);
+            var path = Path.Combine(data, "cache", "result.pdf");
             Assert.StartsWith("%PDF", File.ReadAllText(path));
 
             phone.Send("back");

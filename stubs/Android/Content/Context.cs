@@ -42,6 +42,12 @@ namespace Android.Content
 
         public string PackageName => PackageManager.AppPackage;
 
+        /// <summary>The app's private cache folder in the phone's storage.</summary>
+        public Java.IO.File CacheDir
+        {
+            get { var dir = Path.Combine(DeviceState.DataDir, "cache"); Directory.CreateDirectory(dir); return new Java.IO.File(dir); }
+        }
+
         /// <summary>The system services the app asks for; the phone has only its fingerprint sensor among them.</summary>
         public Java.Lang.Object GetSystemService(string name)
         {

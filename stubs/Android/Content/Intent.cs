@@ -8,6 +8,7 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
+        GrantReadUriPermission = 0x1,
         ClearWhenTaskReset = 0x80000,
         NewTask = 0x10000000
     }

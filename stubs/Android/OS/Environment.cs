@@ -1,7 +1,4 @@
-// Stand-in for Android.OS.Environment (Mono.Android): the phone's external storage, a folder in
-// the phone's storage (DeviceState.ExternalStorage), always mounted.
-using Phone;
-
+// Stand-in for Android.OS.Environment (Mono.Android): the phone's external storage, always mounted.
 namespace Android.OS
 {
     public static class Environment
@@ -9,7 +6,5 @@ namespace Android.OS
         public const string MediaMounted = "mounted";
 
         public static string ExternalStorageState => MediaMounted;
-
-        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(DeviceState.ExternalStorage);
     }
 }

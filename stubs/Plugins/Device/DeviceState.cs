@@ -15,7 +15,7 @@ namespace Phone
     {
         static string _dataDir;
 
-        /// <summary>The phone's storage: settings, shared preferences, external storage, calendar.</summary>
+        /// <summary>The phone's storage: settings, shared preferences, the app's files and cache, calendar.</summary>
         public static string DataDir
         {
             get
@@ -25,11 +25,6 @@ namespace Phone
                 return _dataDir;
             }
             set { _dataDir = value; Directory.CreateDirectory(value); }
-        }
-
-        public static string ExternalStorage
-        {
-            get { var dir = Path.Combine(DataDir, "external"); Directory.CreateDirectory(dir); return dir; }
         }
 
         public static bool IsConnected { get; set; } = true;

@@ -3,6 +3,7 @@
 // that the app's build puts next to its assembly.
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace Android.Content.PM
@@ -26,6 +27,10 @@ namespace Android.Content.PM
         }
 
         internal string AppPackage => (string)_manifest.Attribute("package");
+
+        /// <summary>Whether the app's manifest declares a content provider with this authority.</summary>
+        internal bool DeclaresProvider(string authority) =>
+            _manifest.Descendants("provider").Any(p => (string)p.Attribute(AndroidNs + "authorities") == authority);
 
         public PackageInfo GetPackageInfo(string packageName, int flags)
         {

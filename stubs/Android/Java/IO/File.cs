@@ -43,13 +43,13 @@ namespace Java.IO
                 DeleteAtExit.Add(AbsolutePath);
         }
 
+        /// <summary>Sets the owner's read permission, as Java's setReadable(readable, ownerOnly: true).</summary>
         public bool SetReadable(bool readable)
         {
             if (!System.IO.File.Exists(AbsolutePath))
                 return false;
             var mode = System.IO.File.GetUnixFileMode(AbsolutePath);
-            const UnixFileMode read = UnixFileMode.UserRead | UnixFileMode.GroupRead | UnixFileMode.OtherRead;
-            System.IO.File.SetUnixFileMode(AbsolutePath, readable ? mode | read : mode & ~read);
+            System.IO.File.SetUnixFileMode(AbsolutePath, readable ? mode | UnixFileMode.UserRead : mode & ~UnixFileMode.UserRead);
             return true;
         }
 
