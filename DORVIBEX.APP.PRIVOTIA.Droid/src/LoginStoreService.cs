@@ -8,7 +8,8 @@ using Xamarin.Forms;
 namespace DORVIBEX.APP.PRIVOTIA.Droid
 {
     /// <summary>
-    /// The saved user name and password, in the app's private shared preferences.
+    /// The saved user name and password, in the app's private shared preferences; the password is
+    /// encrypted by SecretCipher.
     /// </summary>
     public class LoginStoreService : ILoginStoreService
     {
@@ -19,7 +20,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
 
         public void SaveLogin(string userName, string password)
         {
-            Preferences.Edit().PutString(UserNameKey, userName).PutString(PasswordKey, password).Commit();
+            Preferences.Edit().PutString(UserNameKey, userName).PutString(PasswordKey, new SecretCipher().Encrypt(password)).Commit();
         }
 
         public string GetUserName()
@@ -29,7 +30,7 @@ namespace DORVIBEX.APP.PRIVOTIA.Droid
 
         public string GetPassword()
         {
-            return Preferences.GetString(PasswordKey, null);
+            return new SecretCipher().Decrypt(Preferences.GetString(PasswordKey, null));
         }
 
         public bool LoginExist()

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -151,12 +152,14 @@ public class AccountTests : IClassFixture<Portal>
     [Fact]
     public void FingerprintSignInSavesTheLoginThenSignsInWithIt()
     {
-        using (var phone = portal.Phone("--location", "47.61,-122.33", "--fingerprint", "enrolled"))
+        var data = Portal.NewStorage();
+        using (var phone = portal.Phone("--location", "47.61,-122.33", "--fingerprint", "enrolled", "--data", data))
         {
             Assert.Contains("Please enter your username and password", phone.Send("tap fingerprint.png"));
             phone.Send("type Username mokafor");
             phone.Send("type Password Puget!Sound1");
             Assert.Contains("Scan your finger to log in.", phone.Send("tap Save"));
+            Assert.DoesNotContain("Puget!Sound1", File.ReadAllText(Path.Combine(data, "shared_prefs_login.json")));
             Assert.Contains("Medical Records", phone.Send("answer Touch sensor"));
 
             // Signed out on purpose: no prompt by itself, but the image still signs in.

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Threading;
 using Xunit;
@@ -125,7 +124,7 @@ public class MedicalRecordsTests : IClassFixture<Portal>
     [Fact]
     public void ResultsOpenTheirDetailsOrTheirDocumentWhichIsDeletedOnReturn()
     {
-        var data = Path.Combine(Path.GetTempPath(), "privotia-test-" + Guid.NewGuid().ToString("N"));
+        var data = Portal.NewStorage();
         using (var phone = portal.Phone("--location", "47.61,-122.33", "--data", data))
         {
             var results = Open(phone, "Results");

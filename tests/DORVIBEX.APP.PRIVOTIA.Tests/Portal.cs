@@ -62,10 +62,13 @@ public class Portal : IDisposable
         throw new TimeoutException("the portal stand-in did not start");
     }
 
-    /// <summary>A new phone with its own storage, its app pointed at this portal.</summary>
+    /// <summary>A new folder for a phone's storage.</summary>
+    public static string NewStorage() => Path.Combine(Path.GetTempPath(), "privotia-test-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>A new phone with its own storage (or the one given by "--data"), its app pointed at this portal.</summary>
     public PhoneDriver Phone(params string[] options)
     {
-        var data = Path.Combine(Path.GetTempPath(), "privotia-test-" + Guid.NewGuid().ToString("N"));
+        var data = NewStorage();
         // The production entry of the app's Settings page points at the stand-in too, so saving
         // that page keeps the app on it.
         return PhoneDriver.Start(new[] { "--data", data, "--setting", $"DefaultWebApi=localhost:{Port}",

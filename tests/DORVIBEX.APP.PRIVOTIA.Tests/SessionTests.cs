@@ -1,3 +1,4 @@
+using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -74,7 +75,8 @@ public class SessionTests : IClassFixture<Portal>
     [Fact]
     public void SettingsPageSavesTheUserForTheHomePage()
     {
-        using (var phone = portal.Phone())
+        var data = Portal.NewStorage();
+        using (var phone = portal.Phone("--data", data))
         {
             phone.Send("tap Settings");
             phone.Send("toggle Save user/pass");
@@ -83,6 +85,8 @@ public class SessionTests : IClassFixture<Portal>
             phone.Send("tap Save");
             var home = phone.Send("answer Yes");
             Assert.Contains("entry \"mokafor\" (Username)", home);
+            // The saved password is stored encrypted.
+            Assert.DoesNotContain("Puget!Sound1", File.ReadAllText(Path.Combine(data, "settings.json")));
             Assert.Contains("=== My Health ===", phone.Send("tap Login"));
         }
     }

@@ -3,6 +3,8 @@ using Plugin.Settings.Abstractions;
 
 using System;
 using DORVIBEX.APP.PRIVOTIA.Controls;
+using DORVIBEX.APP.PRIVOTIA.Interfaces;
+using Xamarin.Forms;
 
 namespace DORVIBEX.APP.PRIVOTIA.Helpers
 {
@@ -66,10 +68,11 @@ namespace DORVIBEX.APP.PRIVOTIA.Helpers
             get { return AppSettings.GetValueOrDefault("DefaultUser", string.Empty); }
             set { AppSettings.AddOrUpdateValue("DefaultUser", value); }
         }
+        /// <summary>Kept encrypted by the device's ISecretCipher.</summary>
         public static string DefaultPass
         {
-            get { return AppSettings.GetValueOrDefault("DefaultPass", string.Empty); }
-            set { AppSettings.AddOrUpdateValue("DefaultPass", value); }
+            get { return DependencyService.Get<ISecretCipher>().Decrypt(AppSettings.GetValueOrDefault("DefaultPass", string.Empty)); }
+            set { AppSettings.AddOrUpdateValue("DefaultPass", DependencyService.Get<ISecretCipher>().Encrypt(value)); }
         }
         public static int DefaultWebApiIndex
         {
