@@ -147,7 +147,7 @@ public class EVisitsAndPaymentsTests : IClassFixture<Portal>
             phone.Send("back");
             Assert.Contains("White Blood Cell Count", phone.Send("tap Complete Blood Count"));
             phone.Send("back");
-            Assert.Contains("[device] opened file:", phone.Send("tap After Visit Summary"));
+            Assert.Contains("[device] opened content://com.dorvibex.app.privotia.fileprovider/cache/result.pdf (application/pdf)", phone.Send("tap After Visit Summary"));
             Assert.Contains("E-Visits are not for emergencies.", phone.Send("tap Ask A Question"));
         }
     }
